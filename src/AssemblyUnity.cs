@@ -250,6 +250,31 @@ public class LevelBase : MonoBehaviour {
         return null;
     }
 
+    public virtual System.Collections.IEnumerator StartLevel() { yield break; }
+    public virtual System.Collections.IEnumerator LoadEnvironment(int id) { yield break; }
+    public virtual BeamClass GetBeamUnder(Ray ray) { return null; }
+    public virtual void NeedRemoveBomb() {}
+    public virtual void MoveRemoveBomb(Ray ray, bool canPlaySound) {}
+    public virtual bool ConfirmSetupBomb() { return false; }
+    public virtual bool IsCurentBeamUnder(Ray ray, bool isClick) { return false; }
+    public virtual void WaitForDoubleClick() {}
+    public virtual void DeselectBeam() {}
+    public virtual BOMB_TYPE SetChangeBomb(BOMB_TYPE bombType) { return BOMB_TYPE.DEFAULT; }
+    public virtual BOMB_TYPE SetChangeBomb(BOMB_TYPE bombType, bool playSound) { return BOMB_TYPE.DEFAULT; }
+    public virtual void SetOrder(int value) {}
+    public virtual void RemoveAllBombs() {}
+    public virtual void ExplodeLevel() {}
+    public virtual System.Collections.IEnumerator ExplodeAeroBombLevel() { yield break; }
+    public virtual void RetryLevel() {}
+    public virtual void NextLevel() {}
+    public virtual void EndLevel() {}
+    public virtual void EndLevel(bool isFail) {}
+    public virtual float GetLevelCompleteHeight() { return 0f; }
+    public virtual float GetLevelBonusHeight() { return 0f; }
+    protected virtual void SetCameraStartPosition(CameraStartPosition csp) {}
+    public virtual bool IsLevelEnd() { return false; }
+    public virtual System.Collections.IEnumerator ShowHeightPlanes() { yield break; }
+
     /// <summary>
     /// The order matters. Anim objects are built before zones, because CreateZone receives them,
     /// and zones are built before decor, because CreateDecor receives them. Clear runs first so old
@@ -353,6 +378,10 @@ public class AnimObjectParameter {
         id = UnityBuiltins.parseInt(values[7]);
         fx_id = UnityBuiltins.parseInt(values[8]);
     }
+
+    public override string ToString() {
+        return FormattableString.Invariant($"{position.x} {position.y} {position.z} {dimentions.x} {dimentions.y} {dimentions.z} {angle} {id} {fx_id}");
+    }
 }
 
 [Serializable]
@@ -380,6 +409,10 @@ public class BeamParameter {
             bombPosition = UnityBuiltins.parseFloat(values[10]);
             bombRotation = UnityBuiltins.parseInt(values[11]);
         }
+    }
+
+    public override string ToString() {
+        return FormattableString.Invariant($"{length} {width} {type} {position.x} {position.y} {position.z} {rotation.x} {rotation.y} {rotation.z} {isStrut} {bombPosition} {bombRotation}");
     }
 }
 
@@ -424,6 +457,10 @@ public class CameraStartPosition {
         distance = UnityBuiltins.parseFloat(values[2]);
         height = UnityBuiltins.parseFloat(values[3]);
     }
+
+    public override string ToString() {
+        return FormattableString.Invariant($"{x} {y} {distance} {height}");
+    }
 }
 
 [Serializable]
@@ -446,6 +483,10 @@ public class DecorParameter {
         angle.z = values.Length <= 9 ? 0f : UnityBuiltins.parseFloat(values[9]);
         zone_id = values.Length <= 10 ? -1 : UnityBuiltins.parseInt(values[10]);
     }
+
+    public override string ToString() {
+        return FormattableString.Invariant($"{position.x} {position.y} {position.z} {dimentions.x} {dimentions.y} {dimentions.z} {angle.y} {id} {angle.x} {angle.z} {zone_id}");
+    }
 }
 
 [Serializable]
@@ -455,6 +496,10 @@ public class HintCloudParameter {
     public HintCloudParameter(string data) {
         string[] values = data.Split(' ');
         position = new Vector3(UnityBuiltins.parseFloat(values[0]), UnityBuiltins.parseFloat(values[1]), UnityBuiltins.parseFloat(values[2]));
+    }
+
+    public override string ToString() {
+        return FormattableString.Invariant($"{position.x} {position.y} {position.z}");
     }
 }
 
@@ -475,6 +520,10 @@ public class LevelParameter {
             bombs[i] = UnityBuiltins.parseInt(values[2 + i]);
         }
     }
+
+    public override string ToString() {
+        return FormattableString.Invariant($"{heightGreen} {heightGold} {bombs[0]} {bombs[1]} {bombs[2]} {bombs[3]}");
+    }
 }
 
 [Serializable]
@@ -489,6 +538,10 @@ public class PileParameter {
         rotation = new Vector3(UnityBuiltins.parseFloat(values[3]), UnityBuiltins.parseFloat(values[4]), UnityBuiltins.parseFloat(values[5]));
         width = UnityBuiltins.parseFloat(values[6]);
     }
+
+    public override string ToString() {
+        return FormattableString.Invariant($"{position.x} {position.y} {position.z} {rotation.x} {rotation.y} {rotation.z} {width}");
+    }
 }
 
 [Serializable]
@@ -502,6 +555,10 @@ public class TriangleParameter {
         width = UnityBuiltins.parseFloat(values[0]);
         position = new Vector3(UnityBuiltins.parseFloat(values[1]), UnityBuiltins.parseFloat(values[2]), UnityBuiltins.parseFloat(values[3]));
         rotation = new Vector3(UnityBuiltins.parseFloat(values[4]), UnityBuiltins.parseFloat(values[5]), UnityBuiltins.parseFloat(values[6]));
+    }
+
+    public override string ToString() {
+        return FormattableString.Invariant($"{width} {position.x} {position.y} {position.z} {rotation.x} {rotation.y} {rotation.z}");
     }
 }
 
@@ -524,6 +581,13 @@ public class ZoneParameter {
         // defaults to -1 when its field is missing.
         fx_id = values.Length <= 9 ? -1 : UnityBuiltins.parseInt(values[9]);
         anim_id = values.Length <= 10 ? -1 : UnityBuiltins.parseInt(values[10]);
+    }
+
+    /// <summary>
+    /// The fields the string constructor reads, in its order; field 8, never read, is written as 0.
+    /// </summary>
+    public override string ToString() {
+        return FormattableString.Invariant($"{position.x} {position.y} {position.z} {dimentions.x} {dimentions.y} {dimentions.z} {angle} {type} 0 {fx_id} {anim_id}");
     }
 }
 

@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using Object = UnityEngine.Object;
 using UnityScript.Lang;
+using Array = System.Array;
 using Boo.Lang.Runtime;
 using Boo.Lang;
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using Random = UnityEngine.Random;
 
 [System.Serializable]
 public class CameraClass : MonoBehaviour {

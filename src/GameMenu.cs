@@ -384,7 +384,7 @@ public class GameMenu : Base3dMenu
 			switch (_layer) 
 			{
 			case (int)BUTTON_LAYER.DEFAULT: 		StartCoroutine(ClickButton("BUTTON_PAUSE")); 	break;
-			case (int)BUTTON_LAYER.SETUP: 		StartCoroutine(ClickButton("BUTTON_OFF")); 		break;
+			case (int)BUTTON_LAYER.BOMB: 		StartCoroutine(ClickButton("BUTTON_OFF")); 		break;
 			case (int)BUTTON_LAYER.PAUSE: 		
 				if (help.active)
 					StartCoroutine(ClickButton("BUTTON_CLOSE")); 		
@@ -628,7 +628,7 @@ public class GameMenu : Base3dMenu
 				break ;
 			}
 			break;
-		case (int)BUTTON_LAYER.SETUP:
+		case (int)BUTTON_LAYER.BOMB:
 			switch (name)
 			{
 			case "BUTTON_ON":
@@ -858,7 +858,7 @@ public class GameMenu : Base3dMenu
 
 		case MENU_MODE.SETUP:
 			yield return _gameMenu.StartCoroutine(_gameMenu.OpenCloseBox(true));
-			_layer = (int)BUTTON_LAYER.SETUP;
+			_layer = (int)BUTTON_LAYER.BOMB;
 			break;
 		
 		case MENU_MODE.VIEW:

@@ -101,12 +101,12 @@ public class HeightPlaneClass : MonoBehaviour {
 			pos.y = ih;
 			transform.position = pos; 
 		} else { 
-			// Bonus height is tested first, so index is 0 below the complete height, 1 from
-			// complete up to bonus, and 2 at or above bonus.
+			// The complete height is tested first, so index is 0 below the bonus height, 1 from
+			// bonus up to complete, and 2 at or above complete.
 			var index = 0;
-			if (_value >= level.GetLevelBonusHeight()) { 
+			if (_value >= level.GetLevelCompleteHeight()) { 
 				index = 2; 
-			} else if (_value >= level.GetLevelCompleteHeight()) {
+			} else if (_value >= level.GetLevelBonusHeight()) {
 				index = 1;
 			}
 			renderer.material = heightMaterials[index];

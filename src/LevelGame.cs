@@ -201,10 +201,10 @@ public class LevelGame : LevelBase {
 					if (!tempBeam.bomb) {
 						tempBeam.SetBombPosition(bombHits[i].point);
 						// Reuses the last bomb type while its budget allows, otherwise takes the
-						// first type from NORMAL to MIDDLE that still has budget; if none does,
+						// first type from NORMAL to VACUUM that still has budget; if none does,
 						// lastBombType stays DEFAULT.
 						if(lastBombType == BOMB_TYPE.DEFAULT || !CanSetBomb(lastBombType)) {
-							for(tempType = BOMB_TYPE.NORMAL; tempType <= BOMB_TYPE.MIDDLE; tempType++)
+							for(tempType = BOMB_TYPE.NORMAL; tempType <= BOMB_TYPE.VACUUM; tempType++)
 							if(CanSetBomb(tempType)) {
 								lastBombType = tempType;
 								break;
@@ -301,7 +301,7 @@ public class LevelGame : LevelBase {
 		if (pickedBeam) {
 			if (pickedBeam != currentBeam) PickBeam(pickedBeam, point);
 			if(lastBombType == BOMB_TYPE.DEFAULT || !CanSetBomb(lastBombType)) {
-				for(BOMB_TYPE t = BOMB_TYPE.NORMAL; t <= BOMB_TYPE.MIDDLE; t++)
+				for(BOMB_TYPE t = BOMB_TYPE.NORMAL; t <= BOMB_TYPE.VACUUM; t++)
 				if(CanSetBomb(t)) {
 					lastBombType = t;
 					break;

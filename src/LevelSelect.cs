@@ -2,16 +2,6 @@ using UnityEngine;
 using System.Collections;
 using UnityScript.Lang;
 
-/// <summary>
-/// Touch states: wait for a finger, wait for it to lift as a tap, or follow it as a swipe.
-/// </summary>
-enum LS_TOUCH_STATE
-{
-    WAIT_FOR_DOWN,
-    WAIT_FOR_UP,
-    SLIDE
-}
-
 public partial class LevelSelect : MonoBehaviour
 {
     int _maxLoc = PlayerProgressDemolition.LOCATION_COUNT + 1;
@@ -437,6 +427,36 @@ public partial class LevelSelect : MonoBehaviour
                     }
                 }
             }
+        }
+    }
+}
+
+public partial class LevelSelect
+{
+    /// <summary>
+    /// Shows the level buttons of the current location. A button's "button_locked" child is active
+    /// exactly while its level is not open, so Click finds it only then.
+    /// </summary>
+    public static void SelectLevel()
+    {
+        _this.gameObject.SetActiveRecursively(true);
+        _this.locations.SetActiveRecursively(false);
+        _this.loding.active = false;
+        _this._web.SetActiveRecursively(false);
+        int location = GetLocation();
+        bool isBonus = location == PlayerProgressDemolition.LOCATION_COUNT - 1;
+        foreach (GameObject obj in _this.hideBonus)
+            obj.SetActiveRecursively(!isBonus);
+        foreach (Transform tr in _this.levels.transform)
+        {
+            string[] names = tr.name.Split("_"[0]);
+            if (names[0] != "LEVEL")
+                continue;
+            // The same level number that Click computes for this button.
+            int level = location * 20 + UnityBuiltins.parseInt(names[1]) - (isBonus ? 5 : 0);
+            foreach (Transform child in tr)
+                if (child.name == "button_locked")
+                    child.gameObject.SetActiveRecursively(tr.gameObject.active && !PlayerProgressDemolition.IsLevelOpen(level));
         }
     }
 }

@@ -286,7 +286,7 @@ public class MainMenu : Base3dMenu
    if (Physics.Raycast (ray, out hit, 100, 1 << _layer))
     StartCoroutine (ClickButton (hit.transform.gameObject));
    else
-    StartCoroutine (ClickButton (null));
+    StartCoroutine (ClickButton ((GameObject)null));
 
   }                                                                                                       
  }

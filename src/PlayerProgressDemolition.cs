@@ -422,3 +422,98 @@ public partial class PlayerProgressDemolition : PlayerProgress {
 	public override void Main() {
 	}
 }
+
+/// <summary>
+/// Progress read from the blobs Init creates. Blob 1 slot 0 is the star string LevelComplete
+/// writes: the character at a level's leaderboard number is ' ' while the level is not passed, else
+/// its star count. Blob 0 slot 0 is the furthest level opened by a skip, slot 1 the first-try passes.
+/// </summary>
+public partial class PlayerProgressDemolition {
+	/// <summary>
+	/// Location i holds levels i*20 on; the last one, the bonus location, holds 10.
+	/// </summary>
+	private static int GetLevelCount(int location) {
+		return location == LOCATION_COUNT - 1 ? 10 : 20;
+	}
+
+	/// <summary>
+	/// The level's stars, or -1 while it is not passed.
+	/// </summary>
+	private static int GetStars(int level) {
+		string stars = PlayerProgress.GetBlobValue(1, 0);
+		int l = LevelNumberToLeaderboardNumber(level);
+		return (l < stars.Length && stars[l] != ' ') ? stars[l] - '0' : -1;
+	}
+
+	public static int GetPassCount(int location) {
+		int count = 0;
+		for (int i = 0; i < GetLevelCount(location); i++) {
+			if (GetStars(location * 20 + i) >= 0) count++;
+		}
+		return count;
+	}
+
+	public static int GetLocationStarCount(int location) {
+		int count = 0;
+		for (int i = 0; i < GetLevelCount(location); i++) {
+			count += Mathf.Max(0, GetStars(location * 20 + i));
+		}
+		return count;
+	}
+
+	public static bool IsLastLevelPass() {
+		return GetStars((LOCATION_COUNT - 1) * 20 - 1) >= 0;
+	}
+
+	/// <summary>
+	/// A failed level may be skipped while fewer than MAX_SKIP_COUNT levels up to and including it
+	/// are not passed; the skip opens the next level.
+	/// </summary>
+	public static bool CanSkipLevel(int level) {
+		int notPassed = 0;
+		for (int i = 0; i <= level; i++) {
+			if (GetStars(i) < 0) notPassed++;
+		}
+		if (notPassed >= MAX_SKIP_COUNT) return false;
+		PlayerProgress.SetBlobValueInt(0, 0, level + 1);
+		return true;
+	}
+
+	/// <summary>
+	/// The first level of a location is open, and so is a level whose previous one is passed or
+	/// that a skip reached.
+	/// </summary>
+	public static bool IsLevelOpen(int level) {
+		return level % 20 == 0 || GetStars(level - 1) >= 0 || level <= PlayerProgress.GetBlobValueInt(0, 0);
+	}
+
+	/// <summary>
+	/// Unlocks what the star string earns, as the achievement titles in Init say.
+	/// </summary>
+	public static void UnlockAllAchievementFromProgress() {
+		int[] allStarsNeeded = new int[] { 3, 7, 15, 25, 40, 55, 70 };
+		int[] passNeeded = new int[] { 1, 5, 10, 20, 30, 50 };
+		int allStars = 0;
+		int passed = 0;
+		bool allPassed = true;
+		for (int location = 0; location < LOCATION_COUNT; location++) {
+			int locationAllStars = 0;
+			for (int i = 0; i < GetLevelCount(location); i++) {
+				int stars = GetStars(location * 20 + i);
+				if (stars >= 0) passed++;
+				if (stars == 3) locationAllStars++;
+			}
+			allStars += locationAllStars;
+			if (locationAllStars == GetLevelCount(location)) UnlockAchievement(7 + location);
+			if (GetPassCount(location) == GetLevelCount(location)) UnlockAchievement(13 + location);
+			else allPassed = false;
+		}
+		for (int i = 0; i < allStarsNeeded.Length; i++) {
+			if (allStars >= allStarsNeeded[i]) UnlockAchievement(i);
+		}
+		if (allPassed) UnlockAchievement(19);
+		for (int i = 0; i < passNeeded.Length; i++) {
+			if (passed >= passNeeded[i]) UnlockAchievement(20 + i);
+		}
+	}
+}

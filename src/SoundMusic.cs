@@ -175,6 +175,14 @@ private void UpdateClip () {
 	else
 		_audio[1].Stop();
 }
+/// <summary>
+/// Plays one of this object's own sources, while sound is on.
+/// </summary>
+public static void PlaySound(int index)
+{
+	if(_this && IsOnSound())
+		_this._audio[index].Play();
+}
 public static void PlayLocationMusic(int location)
 {
 	// The shift by one keeps slot 0 for the menu music.

@@ -88,7 +88,7 @@ public class AndroidLoader : UnityEngine.MonoBehaviour
     {
         AndroidLoader self_ = this;
         self_._aspect = (1f * UnityEngine.Screen.width) / UnityEngine.Screen.height;
-        self_._currentTexture = 0;
+        self_._currentTexture = -1;
         // The logo inset is scaled from a 1024-pixel-wide reference. A 2048-wide screen doubles
         // its width and height.
         float factor = (1f * UnityEngine.Screen.width) / 1024;
@@ -100,7 +100,7 @@ public class AndroidLoader : UnityEngine.MonoBehaviour
         UnityEngine.Rect tempRect1 = self_.logo.guiTexture.pixelInset;
         float temp3 = tempRect1.height = tempY;
         UnityEngine.Rect temp4 = self_.logo.guiTexture.pixelInset = tempRect1;
-        // SetNextTexture increments before it reads, so the index was first set to 0 here.
+        // SetNextTexture increments before it reads, so the index starts one before the first image.
         self_.SetNextTexture();
     }
     
