@@ -23,6 +23,8 @@ public class AchievementShow : MonoBehaviour
 			return;
 		}
 		_this = this;
+		// Texts left from a run whose pop-up is gone are not this run's.
+		_texts.Clear();
 		DontDestroyOnLoad(gameObject);
 		text.gameObject.active = false;
 	}
