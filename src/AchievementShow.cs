@@ -12,7 +12,7 @@ public class AchievementShow : MonoBehaviour
 {
 	public TextMesh text;
 	static AchievementShow _this;
-	static Queue<string> _texts = new Queue<string>();
+	Queue<string> _texts = new Queue<string>();
 	bool _showing;
 
 	public void Awake()
@@ -23,8 +23,6 @@ public class AchievementShow : MonoBehaviour
 			return;
 		}
 		_this = this;
-		// Texts left from a run whose pop-up is gone are not this run's.
-		_texts.Clear();
 		DontDestroyOnLoad(gameObject);
 		text.gameObject.active = false;
 	}
@@ -34,8 +32,10 @@ public class AchievementShow : MonoBehaviour
 	/// </summary>
 	public static void Show(int type, string message)
 	{
-		_texts.Enqueue(message);
-		if (_this && !_this._showing)
+		if (!_this)
+			return;
+		_this._texts.Enqueue(message);
+		if (!_this._showing)
 			_this.StartCoroutine(_this.ShowAll());
 	}
 

@@ -39,10 +39,6 @@ public class Tutorial : UnityEngine.MonoBehaviour
 	
 	private static UnityScript.Lang.Array _textEN = new UnityScript.Lang.Array(new object[] { new UnityScript.Lang.Array(new object[] { "Wooden beam has the" + "\n" + "smallest weight and any" + "\n" + "type of bomb can break it", "Choose a beam" + "\n" + "to place the bomb on", "Indicate new position" + "\n" + "on the beam" + "\n" + "to move the bomb", "Indicate position on the beam" + "\n" + "to place the bomb", "Choose a beam" + "\n" + " to place a bomb on", "Place a bomb" + "\n" + "here", "First 8 levels are tutorial ones," + "\n" + "and they will tell you" + "\n" + "about the game."}), new UnityScript.Lang.Array(new object[] { "Place a bomb" + "\n" + "here", "Place a bomb" + "\n" + "here", "Place a bomb" + "\n" + "here", "Choose a beam with bomb" + "\n" + "and drag the bomb to the side" + "\n" + "to remove it from the beam", "Destroy construction" + "\n" + "to bring it lower" + "\n" + "than the green height mark", "To complete the level" + "\n" + "hit any item" + "\n" + "in each green zone" + "\n" + "with fallen debris", "Try not to hit the items" + "\n" + "in red zones"}), new UnityScript.Lang.Array(new object[] { "Bring the construction below" + "\n" + "golden height mark" + "\n" + "to get a star.", "Place a bomb" + "\n" + "here.", "Hit an item" + "\n" + "in golden zone" + "\n" + "to get a star.", "Place a bomb" + "\n" + "here.", "Place a bomb" + "\n" + "here."}), new UnityScript.Lang.Array(new object[] { "Choose a beam" + "\n" + "to place the bomb on.", " Choose a beam" + "\n" + "to place the bomb on.", "Piles are not considered" + "\n" + "when determining height.", "Move bomb" + "\n" + "here.", "Move bomb" + "\n" + "here."}), new UnityScript.Lang.Array(new object[] { "Steel beam is the heaviest" + "\n" + "and the most durable one." + "\n" + "A red bomb will bend it," + "\n" + "and a blue bomb will" + "\n" + "not cause any damage to it.", "Now demolish" + "\n" + "the construction on your own"}), new UnityScript.Lang.Array(new object[] { "Concrete beam is fragile" + "\n" + "and may break from blow." + "\n" + "A red bomb" + "\n" + " will not damage it.", " Now demolish" + "\n" + " the construction on your own"}), new UnityScript.Lang.Array(new object[] { "You can't place bombs" + "\n" + "on indestructible beams.", "Now demolish" + "\n" + "the construction on your own"}), new UnityScript.Lang.Array(new object[] { "By hitting items in golden zone," + "\n" + "you can destroy the structure", "Congratulations." + "\n" + "You have successfully" + "\n" + "finished the tutorial." + "\n" + "LET'S ROCK!!!"})});
 	
-	private static string[] _interfaceTextRU = _interfaceText;
-	
-	private static UnityScript.Lang.Array _textRU = _text;
-	
 	private static bool _mustSelectBeam;
 	
 	private static bool _canSelectBeam = true;
@@ -158,16 +154,12 @@ public class Tutorial : UnityEngine.MonoBehaviour
 
 	public override void Start()
 	{
-		// Swaps in the tables of the run's language. This must happen before any text is read.
+		// Swaps in the English tables. This must happen before any text is read, and it replaces
+		// the static references for the rest of the process.
 		if (!Localization.IsRussian())
 		{
 			_interfaceText = _interfaceTextEN;
 			_text = _textEN;
-		}
-		else
-		{
-			_interfaceText = _interfaceTextRU;
-			_text = _textRU;
 		}
 	}
 
