@@ -1,11 +1,12 @@
 // Jobs 7 and 8: BUTTON_VIEW's height planes; BUTTON_BOOM's blast, zones, level end, score and stars.
 // Level 8 is used where its tutorial lets every action through (it has no steps while billing is unpaid).
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Player moves the tests of jobs 7–11 share.</summary>
+/// <summary>Player moves the tests share.</summary>
 static class Play
 {
 	/// <summary>A bomb on each beam as the player sets it: a tap on the beam, then BUTTON_ON.</summary>
@@ -17,6 +18,19 @@ static class Play
 	public static int Stars() => Enumerable.Range(0, 3).Count(i => Game.Shows("star_" + i));
 
 	public static BeamClass[] Beams() => BeamClass.allBeams.Cast<BeamClass>().ToArray();
+
+	/// <summary>The four bomb count texts of the box.</summary>
+	public static string Counts() => string.Join(" ", Enumerable.Range(1, 4).Select(i => Game.Text("BOMB_" + i + "/count")));
+
+	/// <summary>A tap where the main camera sees a world point.</summary>
+	public static void Tap(Vector3 world)
+	{
+		Vector3 p = Camera.main.WorldToScreenPoint(world);
+		Game.Run(string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", p.x, p.y));
+	}
+
+	/// <summary>The beams of the bombs, in their blast order.</summary>
+	public static string Order() => string.Join(" ", BombClass.allBombs.Cast<BombClass>().Select(b => b.transform.parent.GetComponent<BeamClass>().index));
 }
 
 public class BlastTests

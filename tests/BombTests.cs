@@ -1,25 +1,8 @@
 // Job 6 and the beam rules under it. Free play on level 8: its one tutorial step (the aerobomb, unpaid
 // here) is skipped, so nothing is gated.
-using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-
-static class Play
-{
-	/// <summary>The four bomb count texts of the box.</summary>
-	public static string Counts() => string.Join(" ", Enumerable.Range(1, 4).Select(i => Game.Text("BOMB_" + i + "/count")));
-
-	/// <summary>A tap where the main camera sees a world point.</summary>
-	public static void Tap(Vector3 world)
-	{
-		Vector3 p = Camera.main.WorldToScreenPoint(world);
-		Game.Run(string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", p.x, p.y));
-	}
-
-	/// <summary>The beams of the bombs, in their blast order.</summary>
-	public static string Order() => string.Join(" ", BombClass.allBombs.Cast<BombClass>().Select(b => b.transform.parent.GetComponent<BeamClass>().index));
-}
 
 public class BombTests
 {
