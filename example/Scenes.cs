@@ -404,14 +404,15 @@ public static class Scenes
 	// The in-game menu: its camera looks at its own buttons, far from the level.
 	static void BuildGameMenu()
 	{
-		// Its x stays 0: GameMenu places the aerobomb button by world x.
-		var root = Obj("GameMenu", null, 0, 1000, 0);
+		// Below the ground, where the tutorial's fingers expect it; its x stays 0, as GameMenu places
+		// the aerobomb button by world x. The buttons keep to the screen's edges.
+		var root = Obj("GameMenu", null, 0, -2, 0);
 		CameraAt(root, 41.5f);
 		root.AddComponent<RotateScreen4>();
 		Transform t = root.transform;
 		var panel = Obj("buttons", t, 0, 0, 1);
-		foreach (var (name, x) in new[] { ("BUTTON_PAUSE", -0.45f), ("BUTTON_HELP", -0.3f), ("BUTTON_VIEW", 0.15f), ("BUTTON_CLEAR", 0.3f), ("BUTTON_BOOM", 0.45f) })
-			Button(name, panel.transform, x, -0.3f);
+		foreach (var (name, x) in new[] { ("BUTTON_PAUSE", -0.5f), ("BUTTON_HELP", -0.38f), ("BUTTON_VIEW", 0.26f), ("BUTTON_CLEAR", 0.38f), ("BUTTON_BOOM", 0.5f) })
+			Button(name, panel.transform, x, -0.33f);
 		var aero = Button("AERO_BOMB", panel.transform, -0.25f, 0.3f);
 
 		var menu = root.AddComponent<GameMenu>();
@@ -469,9 +470,13 @@ public static class Scenes
 		menu.caption = captions;
 		menu.captionMeshes = Meshes("caption", 4);
 
-		// The interface hints: one cloud per hint index, beside what it points at.
-		for (int i = 0; i <= 15; i++)
-			HintCloud("interface_hint_" + i, t, true, i).transform.localPosition = new Vector3(-0.45f + (i % 8) * 0.13f, i < 8 ? 0.15f : -0.15f, 1);
+		// The interface hints: one cloud per hint index, beside what it points at (the first ten move
+		// 0.06 left when they start).
+		string[] targets = { "BOMB_1", "BOMB_2", "BOMB_3", "BOMB_4", "BUTTON_HELP", "BUTTON_VIEW", "BUTTON_CLEAR", "BUTTON_BOOM",
+			"BUTTON_OFF", "BUTTON_ON", "RULE", "BUTTON_HELP_1", "BUTTON_HELP_2", "BUTTON_HELP_3", "BUTTON_CLOSE", "AERO_BOMB" };
+		for (int i = 0; i < targets.Length; i++)
+			HintCloud("interface_hint_" + i, t, true, i).transform.position =
+				GameObject.Find(targets[i]).transform.position + new Vector3(i < 10 ? 0.1f : 0.04f, 0.06f, -0.01f);
 	}
 
 	// One orientation's bomb box: the four bombs with their glows and counts, the confirm and cancel
@@ -480,28 +485,28 @@ public static class Scenes
 	{
 		var box = Obj("box_" + suffix, parent, 0, 0, z, 9);
 		Anim(box, ("menu_game_2", 0.5f), ("menu_game_3", 0.5f));
-		var boxUp = Obj("box_up_" + suffix, box.transform, 0, 0.2f, 0, 8);
+		var boxUp = Obj("box_up_" + suffix, box.transform, 0.44f, 0.33f, 0, 8);
 		Show(boxUp, "box_up");
 		var glows = new GameObject[4];
 		var counts = new TextMesh[4];
 		for (int i = 0; i < 4; i++)
 		{
-			var bomb = Button("BOMB_" + (i + 1), box.transform, -0.3f + i * 0.12f, -0.1f, 9);
+			var bomb = Button("BOMB_" + (i + 1), box.transform, 0.5f, 0.25f - i * 0.1f, 9);
 			// The glow is not in the box, so that showing the box leaves it to GlowBomb.
-			glows[i] = Obj("glow_" + (i + 1), parent, -0.3f + i * 0.12f, -0.1f, z - 0.01f, suffix == "hor" ? 9 : 31);
+			glows[i] = Obj("glow_" + (i + 1), parent, 0.5f, 0.25f - i * 0.1f, z - 0.01f, suffix == "hor" ? 9 : 31);
 			Show(glows[i], "glow");
 			glows[i].active = false;
-			counts[i] = Text("count", bomb.transform, "0", 0, -0.05f, 9);
+			counts[i] = Text("count", bomb.transform, "0", -0.06f, 0, 9);
 		}
-		var on = Obj("switch_on", box.transform, 0.3f, -0.1f, 0, 9);
+		var on = Obj("switch_on", box.transform, 0.5f, -0.17f, 0, 9);
 		Anim(on, ("switcher_on", 0.3f));
 		Button("BUTTON_ON", on.transform, 0, 0, 9);
-		var off = Obj("switch_off", box.transform, 0.42f, -0.1f, 0, 9);
+		var off = Obj("switch_off", box.transform, 0.38f, -0.17f, 0, 9);
 		Anim(off, ("switcher_off", 0.3f));
 		Button("BUTTON_OFF", off.transform, 0, 0, 9);
-		var delay = Obj("delay_" + suffix, parent, 0, 0.1f, z, 9);
+		var delay = Obj("delay_" + suffix, parent, 0, 0.3f, z, 9);
 		Anim(delay, ("menu_game_3", 0.5f));
-		var rule = Button("RULE", delay.transform, 0.2f, 0, 9);
+		var rule = Button("RULE", delay.transform, 0, 0, 9);
 		rule.GetComponent<BoxCollider>().size = new Vector3(0.3f, 0.06f, 0.01f);
 		// The dial's time is the delay shown, up to the most bombs a level allows.
 		Anim(rule, ("game_rule", 20f));

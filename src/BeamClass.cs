@@ -223,16 +223,20 @@ public class BeamClass : MonoBehaviour
 	}
 
 	/// <summary>
-	/// DEFAULT removes the bomb; another type puts a new bomb of that type in its place.
+	/// DEFAULT removes the bomb; another type puts a new bomb of that type in its place, and in its
+	/// place in the blast order.
 	/// </summary>
 	public void ChangeBomb(BOMB_TYPE type)
 	{
+		int order = bomb ? bomb.GetOrder() : 0;
 		if (bomb)
 			bomb.RemoveBomb();
 		bomb = null;
 		bombType = type;
 		if (type != BOMB_TYPE.DEFAULT)
 			bomb = BombClass.CreateBomb(this);
+		if (bomb && order > 0)
+			bomb.SetOrder(order);
 	}
 
 	public void MoveBomb()

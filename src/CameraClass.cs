@@ -106,6 +106,8 @@ public class CameraClass : MonoBehaviour {
 		_camera.y = cameraStartPosition.y;
 		_camera.distance = cameraStartPosition.distance;
 		_camera._currentTarget = new Vector3(0, cameraStartPosition.height, 0);
+		// A scripted move from before the reset does not carry on.
+		_camera._position = Vector3.zero;
 		_camera.camera.enabled = true;
 	}
 	

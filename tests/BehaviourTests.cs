@@ -207,8 +207,9 @@ public class BehaviourTests
 		float scale = (cam.position - cloud.transform.position).magnitude / Mathf.Tan(41.5f / 2 * Mathf.Deg2Rad) * 0.107f;
 		Assert.Equal(scale, cloud.transform.localScale.x, 3);
 		Assert.Equal(24, cloud.GetComponent<MeshFilter>().mesh.vertices.Length);
-		Assert.Equal(-0.45f + 3 * 0.13f - 0.06f - GameMenu.GetOffset(), HintCloudClass.GetInterfaceHintPosition(3)[0].x, 4);
-		Assert.Equal(-0.45f + 4 * 0.13f, HintCloudClass.GetInterfaceHintPosition(12)[0].x, 4);
+		// The scene puts each cloud 0.1 right of its bomb button (0.04 of a help page); the first ten move.
+		Assert.Equal(Game.Find("BOMB_4").transform.position.x + 0.1f - 0.06f - GameMenu.GetOffset(), HintCloudClass.GetInterfaceHintPosition(3)[0].x, 4);
+		Assert.Equal(Game.One<GameMenu>().buttonHelp[1].transform.position.x + 0.04f, HintCloudClass.GetInterfaceHintPosition(12)[0].x, 4);
 		Game.NoErrors();
 	}
 

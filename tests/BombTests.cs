@@ -89,7 +89,7 @@ public class BombTests
 	}
 
 	[Fact]
-	public void SetOrderMovesABombAndShiftsTheOthers()
+	public void SetOrderMovesABombAndShiftsTheOthersAndANewTypeKeepsItsPlace()
 	{
 		Game.ToLevel(8);
 		for (int i = 0; i < 4; i++) Game.Beam(i).AddBombInPosition(BOMB_TYPE.NORMAL, new Vector2(0, 1));
@@ -98,6 +98,8 @@ public class BombTests
 		Game.Beam(0).bomb.SetOrder(4);
 		Assert.Equal("3 1 2 0", Play.Order());
 		Game.Beam(1).bomb.SetOrder(2);
+		Assert.Equal("3 1 2 0", Play.Order());
+		Game.Beam(1).ChangeBomb(BOMB_TYPE.SPECIAL);
 		Assert.Equal("3 1 2 0", Play.Order());
 	}
 
