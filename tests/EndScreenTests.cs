@@ -23,6 +23,9 @@ public class EndScreenTests
 		Assert.Equal(5, BeamClass.allBeams.length);
 		Assert.False(Game.Shows("BUTTON_NEXT"));
 		Assert.True(Game.Shows("BOMB_1"));
+		// The camera keeps level 1's start angle, not level 0's where the tutorial last sent it.
+		Game.Run("wait 2");
+		Assert.Equal(0f, Game.One<CameraClass>().x, 1);
 		Game.NoErrors();
 	}
 
