@@ -216,7 +216,6 @@ namespace UnityEngine
 		public Vector3 TransformPoint(Vector3 p) => localToWorldMatrix.MultiplyPoint(p);
 		public Vector3 InverseTransformPoint(Vector3 p) => localToWorldMatrix.inverse.MultiplyPoint(p);
 
-		public int childCount => children.Count;
 		public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 	}
 }
