@@ -43,6 +43,36 @@ public class BombTests
 		Game.NoErrors();
 	}
 
+	[Fact]
+	public void TheDialFollowsTheFingerThatPressedItAndSnapsToAWholeOrder()
+	{
+		Game.ToLevel(8);
+		Play.Bombs("beam_01", "beam_02");
+		Game.Run("tap beam_00", "wait 1");
+		var dial = Game.One<GameMenu>().rule_hor.animation["game_rule"];
+		Assert.Equal(3f, dial.time);
+		Vector2 at = Player.ScreenPoint("RULE");
+		Host.SetTouches(new Touch { fingerId = 0, phase = TouchPhase.Began, position = at });
+		Host.Frame();
+		for (int i = 1; i <= 5; i++)
+		{
+			// Another finger moving leaves the dial where it is.
+			Host.SetTouches(new Touch { fingerId = 0, phase = TouchPhase.Stationary, position = at },
+				new Touch { fingerId = 1, phase = TouchPhase.Moved, position = at + new Vector2(40 * i, 0) });
+			Host.Frame();
+		}
+		Assert.Equal(3f, dial.time);
+		Host.SetTouches(new Touch { fingerId = 0, phase = TouchPhase.Moved, position = at + new Vector2(90, 0) });
+		Host.Frame();
+		Host.SetTouches(new Touch { fingerId = 0, phase = TouchPhase.Ended, position = at + new Vector2(90, 0) });
+		Host.Frame();
+		Host.SetTouches();
+		Game.Run("wait 0.2");
+		Assert.Equal(2f, dial.time);
+		Assert.Equal("1 0 2", Play.Order());
+		Game.NoErrors();
+	}
+
 	[Theory]
 	[InlineData("tap BUTTON_OFF", false, false)]
 	[InlineData("tap 900 600", false, false)]

@@ -73,6 +73,20 @@ public class MainMenuTests
 	}
 
 	[Fact]
+	public void ATapWaitsForTheRunningActionAndOnlyTheViewsOwnButtonsAnswer()
+	{
+		Game.ToMainMenu();
+		Game.Run("tap CUPS", "tap START", "wait 1");
+		Assert.True(Game.Find("MainMenu") && !Game.Find("Level"));
+		// The cups view answers its own layer only: a tap on START goes back instead.
+		Game.Run("tap START", "wait 1");
+		Assert.False(Game.Find("Level"));
+		Game.Run("tap START", "wait 2");
+		Assert.True(Game.Find("Level"));
+		Game.NoErrors();
+	}
+
+	[Fact]
 	public void EscapeAsksBeforeQuittingAndATapOutsideGoesBack()
 	{
 		Game.ToMainMenu();
