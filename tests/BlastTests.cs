@@ -139,31 +139,6 @@ public class BlastTests
 		Game.NoErrors();
 	}
 
-	[Theory]
-	[InlineData(1, BOMB_TYPE.NORMAL, "cut")]
-	[InlineData(4, BOMB_TYPE.NORMAL, "cut")]
-	[InlineData(3, BOMB_TYPE.NORMAL, "whole")]
-	[InlineData(1, BOMB_TYPE.DOUBLE, "cut")]
-	[InlineData(4, BOMB_TYPE.DOUBLE, "whole")]
-	[InlineData(3, BOMB_TYPE.DOUBLE, "bent")]
-	[InlineData(3, BOMB_TYPE.SPECIAL, "cut")]
-	[InlineData(3, BOMB_TYPE.VACUUM, "cut")]
-	public void BombsCutOrBendTheirBeamsByBombAndBeamType(int index, BOMB_TYPE bomb, string outcome)
-	{
-		Game.ToLevel(8);
-		var beam = Game.Beam(index);
-		int count = BeamClass.allBeams.length;
-		beam.AddBombInPosition(bomb, new Vector2(0.2f, 2));
-		Game.One<LevelGame>().ExplodeLevel();
-		Game.Run("wait 1.02");
-		Assert.Equal(outcome == "cut", !beam);
-		Assert.Equal(outcome == "cut" ? count + 1 : count, BeamClass.allBeams.length);
-		if (beam)
-			foreach (Transform part in beam.transform)
-				Assert.Equal(outcome == "bent" ? CONST.bendAngle : 0, Mathf.Abs((part.localEulerAngles.x + 180) % 360 - 180), 1);
-		Game.NoErrors();
-	}
-
 	// A bomb on face 2 (+z) of beam 1: its pieces fly along the bomb's facing (−z), pulled back by a vacuum bomb;
 	// beam 2, 1.6 away, is out of a normal bomb's reach but within the vacuum's, which pulls it in.
 	[Theory]

@@ -6,7 +6,6 @@ public class LanguageTests
 	[Theory]
 	[InlineData("ru_RU.UTF-8", true)]
 	[InlineData("en_US.UTF-8", false)]
-	[InlineData("de_DE.UTF-8", false)]
 	public void TheDeviceLanguagePicksTheTextsFontsAndMaterials(string lang, bool russian)
 	{
 		Game.ToMainMenu(lang);

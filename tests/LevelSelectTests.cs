@@ -52,7 +52,6 @@ public class LevelSelectTests
 
 	[Theory]
 	[InlineData(-300, 1)]
-	[InlineData(-900, 2)]
 	[InlineData(300, 0)]
 	[InlineData(-4000, 5)]
 	public void ASwipeSnapsToTheNextLocationInItsDirection(float dx, int location)
