@@ -81,6 +81,20 @@ public class SoundTests
 		Game.NoErrors();
 	}
 
+	[Fact]
+	public void LeavingTheGameStopsTheMusicAndComingBackGoesOnWhereItWas()
+	{
+		Game.ToMainMenu();
+		float at = Source(0).time;
+		Host.Pause(true);
+		Assert.False(Source(0).isPlaying);
+		Game.Run("wait 1");
+		Host.Pause(false);
+		Assert.True(Source(0).isPlaying && Source(1).isPlaying);
+		Assert.Equal(at, Source(0).time, 3);
+		Game.NoErrors();
+	}
+
 	[Theory]
 	[InlineData(true)]
 	[InlineData(false)]

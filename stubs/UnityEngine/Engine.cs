@@ -168,7 +168,7 @@ namespace UnityEngine
 				if (coroutines.Contains(c) && Runs(c.owner) && Ready(c, endOfFrame)) Step(c);
 		}
 
-		static IEnumerable<MonoBehaviour> Running() =>
+		internal static IEnumerable<MonoBehaviour> Running() =>
 			Live.Where(g => g.selfActive).SelectMany(g => g.components.OfType<MonoBehaviour>())
 				.Where(b => Object.Alive(b) && b.awoken && b.enabled).ToArray();
 
@@ -345,6 +345,11 @@ namespace UnityEngine
 			return obj;
 		}
 		public static IEnumerable<GameObject> Objects => Engine.Live;
+		/// <summary>The device leaves the game (true) or comes back to it (false).</summary>
+		public static void Pause(bool paused)
+		{
+			foreach (var b in Engine.Running()) Engine.Send(b, "OnApplicationPause", paused);
+		}
 		public static void SetTouches(params Touch[] touches) => Input.touchList = touches;
 		public static void PressKey(KeyCode key) => Input.keysDown.Add(key);
 		public static iPhoneKeyboard Keyboard => iPhoneKeyboard.current;
