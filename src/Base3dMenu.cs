@@ -32,38 +32,31 @@ public class Base3dMenu : MonoBehaviour
 		return Vector2.zero;
 	}
 
-	public static float PlayAnim(Animation anim, string name)
-	{
-		return PlayAnim(anim, name, 1f);
-	}
+	public static float PlayAnim(Animation anim, string name)		{ return PlayAnim(anim, name, 1f); }
+	public static float CrossFadeAnim(Animation anim, string name)	{ return CrossFadeAnim(anim, name, 1f); }
 
 	/// <summary>
 	/// Plays the clip at the speed and returns its length, which callers wait for.
 	/// </summary>
 	public static float PlayAnim(Animation anim, string name, float speed)
 	{
-		AnimationState state = SetSpeed(anim, name, speed);
+		float length = SetSpeed(anim, name, speed);
 		anim.Play(name);
-		return state.length;
-	}
-
-	public static float CrossFadeAnim(Animation anim, string name)
-	{
-		return CrossFadeAnim(anim, name, 1f);
+		return length;
 	}
 
 	public static float CrossFadeAnim(Animation anim, string name, float speed)
 	{
-		AnimationState state = SetSpeed(anim, name, speed);
+		float length = SetSpeed(anim, name, speed);
 		anim.CrossFade(name);
-		return state.length;
+		return length;
 	}
 
 	/// <summary>
 	/// A positive speed plays the clip from its start and a negative one backwards from its end;
 	/// speed 0 holds the frame the clip is on.
 	/// </summary>
-	private static AnimationState SetSpeed(Animation anim, string name, float speed)
+	private static float SetSpeed(Animation anim, string name, float speed)
 	{
 		AnimationState state = anim[name];
 		state.speed = speed;
@@ -71,7 +64,7 @@ public class Base3dMenu : MonoBehaviour
 			state.time = 0;
 		else if (speed < 0)
 			state.time = state.length;
-		return state;
+		return state.length;
 	}
 
 	protected static void SetLayerRecursively(GameObject obj, int layer)
