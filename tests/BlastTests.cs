@@ -51,6 +51,22 @@ public class BlastTests
 	}
 
 	[Fact]
+	public void TheHeightPlaneTakesTheMaterialOfWhereTheTopStands()
+	{
+		Game.ToLevel(8);
+		var plane = Game.One<HeightPlaneClass>();
+		var level = Game.One<LevelGame>().transform;
+		// Level 8's green height is 0.7 and its gold one 0.3: above green, between, below gold.
+		foreach (var (top, index) in new[] { (HeightPlaneClass.GetValue(), 2), (0.5f, 1), (0.1f, 0) })
+		{
+			level.position += new Vector3(0, top - HeightPlaneClass.GetValue(), 0);
+			Game.Run("wait 0.04");
+			Assert.Same(plane.heightMaterials[index], plane.renderer.sharedMaterial);
+		}
+		Game.NoErrors();
+	}
+
+	[Fact]
 	public void BoomSetsTheBombsOffInOrderCutsTheLegsAndTheLevelEndsComplete()
 	{
 		Game.ToLevel(8);
