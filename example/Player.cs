@@ -68,7 +68,7 @@ public static class Player
 		return cam.WorldToScreenPoint(point);
 	}
 
-	public static void Tap(Vector2 p)
+	static void Tap(Vector2 p)
 	{
 		tapCount = Time.time - lastTapTime < 0.3f ? tapCount + 1 : 1;
 		Touch(TouchPhase.Began, p, Vector2.zero);
@@ -77,7 +77,7 @@ public static class Player
 		lastTapTime = Time.time;
 	}
 
-	public static void Drag(Vector2 from, Vector2 by, int steps = 10)
+	static void Drag(Vector2 from, Vector2 by, int steps = 10)
 	{
 		tapCount = 1;
 		Touch(TouchPhase.Began, from, Vector2.zero);
@@ -87,7 +87,7 @@ public static class Player
 	}
 
 	/// <summary>Two fingers about the screen's centre, moving apart by d pixels (together when negative).</summary>
-	public static void Pinch(float d, int steps = 10)
+	static void Pinch(float d, int steps = 10)
 	{
 		var c = new Vector2(Screen.width / 2f, Screen.height / 2f);
 		var step = new Vector2(d / 2 / steps, 0);
@@ -104,14 +104,14 @@ public static class Player
 		Host.SetTouches();
 	}
 
-	public static void Key(KeyCode key)
+	static void Key(KeyCode key)
 	{
 		Host.PressKey(key);
 		Host.Frame();
 	}
 
 	/// <summary>The open keyboard's text, then done.</summary>
-	public static void Type(string text)
+	static void Type(string text)
 	{
 		var keyboard = Host.Keyboard;
 		if (keyboard == null || keyboard.done) { Console.WriteLine("no keyboard is open"); return; }
