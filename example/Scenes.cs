@@ -248,7 +248,8 @@ public static class Scenes
 		var level = Obj("Level", null);
 		var levelGame = level.AddComponent<LevelGame>();
 		string levelFolder = Path.Combine(AppContext.BaseDirectory, "levels");
-		levelGame.list = Directory.GetFiles(levelFolder, "level_*.txt").OrderBy(f => f)
+		// Level N at index N: level_100 sorts before level_11 by name, so by number.
+		levelGame.list = Directory.GetFiles(levelFolder, "level_*.txt").OrderBy(f => int.Parse(Path.GetFileNameWithoutExtension(f).Substring(6)))
 			.Select(f => new TextAsset(Path.GetFileNameWithoutExtension(f), File.ReadAllText(f))).ToArray();
 		levelGame.bombMaterials = new[] { Mat("bomb_pencil"), Mat("bomb_white") };
 		levelGame.bombPrefabs = Enumerable.Range(1, 4).Select(i =>

@@ -64,7 +64,7 @@ public class LevelSelectTests
 	}
 
 	[Fact]
-	public void TheBonusLocationOpensTheLikePageOnceThenItsTenLevels()
+	public void TheBonusLocationOpensTheLikePageOnceThenItsTenLevelsFromLevel100()
 	{
 		ToLocations();
 		Game.Run("tap LOCATION_5", "wait 1");
@@ -75,6 +75,10 @@ public class LevelSelectTests
 		var shown = Enumerable.Range(0, 20).Where(i => Game.Find("LEVEL_" + i.ToString("00")));
 		Assert.Equal(Enumerable.Range(5, 10), shown);
 		Assert.Equal(Enumerable.Range(6, 9), shown.Where(Locked));
+
+		Game.Run("tap LEVEL_05", "wait 3");
+		Assert.Equal(100, Game.One<LevelGame>().currentLevelNumber);
+		Assert.Equal(3, BeamClass.allBeams.length);
 		Game.NoErrors();
 	}
 

@@ -76,7 +76,7 @@ public class LevelTests
 	{
 		Game.ToLevel(0);
 		var level = Game.One<LevelGame>();
-		Assert.Equal(Enumerable.Range(0, 9).Select(i => "level_0" + i), level.list.Select(t => t.name));
+		Assert.Equal(Enumerable.Range(0, 110).Select(i => "level_" + i.ToString("00")), level.list.Select(t => t.name));
 		foreach (var file in level.list)
 		{
 			level.FromString(file.text);
