@@ -192,7 +192,6 @@ public class BombClass : MonoBehaviour
 			(allBombs[i] as BombClass).delay = CONST.minBombDelay + CONST.bombDelayStep*i;
 			if (CONST.ENABLE_EXPLODE_FX)
 			{
-				(allBombs[i] as BombClass).fx = LevelGame.GetBombFxPrefabs((allBombs[i] as BombClass).type);
 				UnityEngine.Object.Destroy ((allBombs[i] as BombClass).fx);
 				(allBombs[i] as BombClass).fx = LevelGame.GetBombFxPrefabs((allBombs[i] as BombClass).type);
 				(allBombs[i] as BombClass).fx.particleEmitter.enabled = false;

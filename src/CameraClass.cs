@@ -112,12 +112,12 @@ public class CameraClass : MonoBehaviour {
 	}
 	
 	public static void Reset() {
-		Reset(new CameraStartPosition(0, (CONST.CAMERA_Y_MAX + _camera.yMinLimit)/2, 5, 0));
+		Reset(null);
 	}
 	
 	public static void SetStartPosition(CameraStartPosition cameraStartPosition) {
 		Reset(cameraStartPosition);
-		_camera.SetPosition();
+		if (_camera) _camera.SetPosition();
 	}
 	
 	public static void Deactivate() {

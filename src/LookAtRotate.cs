@@ -19,7 +19,7 @@ public class LookAtRotate : MonoBehaviour {
 		if(cam)
 		{
 			// Turns once every 10 s, kept in the range 0 to 360 degrees.
-			var rot = -Time.fixedTime * 0.1f;
+			var rot = -Time.time * 0.1f;
 			rot = Mathf.Repeat(rot , 1) * 360; 
 			Quaternion localRotation = transform.localRotation;
 			Vector3 euler = localRotation.eulerAngles;

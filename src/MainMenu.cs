@@ -410,7 +410,7 @@ public class MainMenu : Base3dMenu
     break;
 
    case "EXIT":
-    StartCoroutine (PreExit ());
+    yield return StartCoroutine (PreExit ());
     break;
 
    case "ABOUT":

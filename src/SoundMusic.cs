@@ -45,7 +45,7 @@ public AudioClip[] noiseClip;
 			i = 3;
 			break;
 		default:
-			i = (int)Mathf.Floor(Random.value * 3);
+			i = Random.Range(0 , 3);
 			break;
 		}
 		return Create(position , GetSoundPrefab().explosionClip[i]);
@@ -72,7 +72,7 @@ public AudioClip[] noiseClip;
 	}
 	
 	public static Sound Noise () {
-		return Create(Vector3.zero , GetSoundPrefab().noiseClip[(int)Mathf.Floor(Random.value * GetSoundPrefab().noiseClip.Length)]);
+		return Create(Vector3.zero , GetSoundPrefab().noiseClip[Random.Range(0 , GetSoundPrefab().noiseClip.Length)]);
 	}
 	
 }
@@ -202,9 +202,13 @@ public void OnApplicationPause(bool pause){
 	}
 	else
 	{
-		_audio[0].Play();
-		_audio[0].time = _time;
-		_audio[1].Play();
+		if(IsOnMusic())
+		{
+			_audio[0].Play();
+			_audio[0].time = _time;
+		}
+		if(IsOnSound())
+			_audio[1].Play();
 	}
 }
 public void Update () {

@@ -36,8 +36,8 @@ public class Localization : MonoBehaviour
         string aa = SocialIntegrationBinding.GetDeviceLanguage();
         // Russian, Ukrainian and Belarusian device codes all select Russian.
         if (aa == "ru") current = LOCALIZATION.RUSSIAN;
-        else if (aa == "ua") current = LOCALIZATION.RUSSIAN;
-        else if (aa == "by") current = LOCALIZATION.RUSSIAN;
+        else if (aa == "uk") current = LOCALIZATION.RUSSIAN;
+        else if (aa == "be") current = LOCALIZATION.RUSSIAN;
         // Every listed material gets the texture for the chosen language, so both textures must be
         // assigned.
         foreach (MaterialToLocalizate _mtl in materials)

@@ -128,7 +128,7 @@ public class ZoneClass : MonoBehaviour {
 			
 			if(other.renderer)
 				other.renderer.material.color = Color.red;
-			else
+			else if(other.transform.parent && other.transform.parent.renderer)
 				other.transform.parent.renderer.material.color = Color.red;
 			SetZoneObjectsRedColor();
 		}

@@ -92,6 +92,15 @@ public class SoundTests
 		Host.Pause(false);
 		Assert.True(Source(0).isPlaying && Source(1).isPlaying);
 		Assert.Equal(at, Source(0).time, 3);
+		// Coming back starts again only what is turned on.
+		Game.Run("tap MUSIC");
+		Host.Pause(true);
+		Host.Pause(false);
+		Assert.True(!Source(0).isPlaying && Source(1).isPlaying);
+		Game.Run("tap MUSIC", "tap SOUND");
+		Host.Pause(true);
+		Host.Pause(false);
+		Assert.True(Source(0).isPlaying && !Source(1).isPlaying);
 		Game.NoErrors();
 	}
 

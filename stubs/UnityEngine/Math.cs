@@ -277,5 +277,6 @@ namespace UnityEngine
 	{
 		internal static System.Random generator = new System.Random(1);
 		public static float value => (float)generator.NextDouble();
+		public static int Range(int min, int max) => generator.Next(min, max);
 	}
 }
