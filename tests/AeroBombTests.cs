@@ -1,4 +1,4 @@
-// Job 11: the aerobomb behind its purchase check. Billing answers unpaid, so the button is removed;
+// The aerobomb behind its purchase check. Billing answers unpaid, so the button is removed;
 // only these tests' own calls set AM_Purchase.canPurchase, before the game scene loads, and reset it.
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Job 17: the scene behaviours that each do one thing, on objects made as the scenes make them.
+// The scene behaviours that each do one thing, on objects made as the scenes make them.
 using System.Linq;
 using System.Reflection;
 using UnityEngine;

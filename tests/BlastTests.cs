@@ -1,4 +1,4 @@
-// Jobs 7 and 8: BUTTON_VIEW's height planes; BUTTON_BOOM's blast, zones, level end, score and stars.
+// BUTTON_VIEW's height planes; BUTTON_BOOM's blast, zones, level end, score and stars.
 // Level 8 is used where its tutorial lets every action through (it has no steps while billing is unpaid).
 using System;
 using System.Globalization;

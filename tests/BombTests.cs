@@ -1,5 +1,5 @@
-// Job 6 and the beam rules under it. Free play on level 8: its one tutorial step (the aerobomb, unpaid
-// here) is skipped, so nothing is gated.
+// Bombs on beams (box, move, type, order, confirm, clear) and the beam rules under them. Free play
+// on level 8: its one tutorial step (the aerobomb, unpaid here) is skipped, so nothing is gated.
 using System.Linq;
 using UnityEngine;
 using Xunit;

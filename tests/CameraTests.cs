@@ -1,4 +1,4 @@
-// Job 5: the camera orbits, zooms, targets the tapped beam and shakes on blasts (level 8, free play).
+// The camera orbits, zooms, targets the tapped beam and shakes on blasts (level 8, free play).
 using UnityEngine;
 using Xunit;
 

@@ -1,4 +1,4 @@
-// Job 9: the level-complete screen (score, best, total, stars; NEXT, RESTART, MENU) and the failed one
+// The level-complete screen (score, best, total, stars; NEXT, RESTART, MENU) and the failed one
 // (grid and zone counts; SKIP under the incomplete-level rule, RESTART, EYE, MENU).
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Jobs 4 and 16: a level loads from its file, and the level files read back to their own text.
+// A level loads from its file, and the level files read back to their own text.
 using System.Linq;
 using UnityEngine;
 using Xunit;

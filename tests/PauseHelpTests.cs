@@ -1,4 +1,4 @@
-// Job 10: pause (BUTTON_PAUSE; RESUME, MENU, LEVEL) and the help pages (BUTTON_HELP; HELP_1..3, CLOSE).
+// Pause (BUTTON_PAUSE; RESUME, MENU, LEVEL) and the help pages (BUTTON_HELP; HELP_1..3, CLOSE).
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Job 15: effects for bombs, box and menus; music per location; noise while music is off.
+// Effects for bombs, box and menus; music per location; noise while music is off.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Job 12: the tutorial on levels 0-8, played through the taps and drags a player makes.
+// The tutorial on levels 0-8, played through the taps and drags a player makes.
 using System.Linq;
 using UnityEngine;
 using Xunit;
