@@ -29,15 +29,15 @@ public class TUTORIAL : object
     /// </summary>
     public static TutorialItem GetTutorial(int levelNumber)
     {
-        TutorialItem[] russianListLocal = null;
+        TutorialItem[] lessons = null;
 
         // Any language other than Russian falls back to English.
         if (Localization.IsRussian())
-            russianListLocal = russianList;
+            lessons = russianList;
         else
-            russianListLocal = englishList;
+            lessons = englishList;
 
-        return (levelNumber < russianListLocal.Length)?russianListLocal[levelNumber]:null;
+        return (levelNumber < lessons.Length)?lessons[levelNumber]:null;
     }
     #endregion
 }
