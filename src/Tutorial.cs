@@ -658,24 +658,24 @@ public class Tutorial : UnityEngine.MonoBehaviour
 		// one.
 		Tutorial.ResetCapability();
 		Tutorial.NoFinger();
-		int num = 0;
+		int step = 0;
 		switch (_currentLevel)
 		{
 			case 0:
 			{
 				Tutorial.DisableCapability();
 				int currentTutorial;
-				if ((currentTutorial = _currentTutorial) == num++)
+				if ((currentTutorial = _currentTutorial) == step++)
 				{
 					_mustWaitForClick = true;
 					_currentHintShow = 6;
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					_mustWaitForClick = true;
 					_currentHintShow = 0;
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					_mustSelectBeam = (_canSelectBeam = true);
 					_mustSelectBeamIndex = 0;
@@ -684,12 +684,12 @@ public class Tutorial : UnityEngine.MonoBehaviour
 					Tutorial.FingerPhaseTap3D(LevelGame.GetHintPoint(1) + new UnityEngine.Vector3(0, -0.05f, 0), 180f);
 					_currentHintShow = 1;
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					_mustWaitForClick = true;
 					_currentInterfaceHintShow = 0;
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					_canSelectBeam = true;
 					_mustSelectBeamIndex = 0;
@@ -709,7 +709,7 @@ public class Tutorial : UnityEngine.MonoBehaviour
 					Tutorial.FingerPhaseSlide(new UnityEngine.Vector3[] { new UnityEngine.Vector3(0, -2.03f, 0.4f), UnityEngine.Vector3.zero });
 					_currentHintShow = 2;
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					_mustCloseBoxOFF = (_canCloseBoxOFF = true);
 					(BombPositionClass.allBombPositions[0] as BombPositionClass).gameObject.active = false;
@@ -720,14 +720,14 @@ public class Tutorial : UnityEngine.MonoBehaviour
 					});
 					_currentInterfaceHintShow = 8;
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					_mustSelectBeam = (_canSelectBeam = true);
 					_mustSelectBeamIndex = 1;
 					Tutorial.FingerPhaseTap3D(LevelGame.GetHintPoint(4) + new UnityEngine.Vector3(0, -0.05f, 0), 90f);
 					_currentHintShow = 4;
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					_canSelectBeam = true;
 					_mustSelectBeamIndex = 1;
@@ -737,7 +737,7 @@ public class Tutorial : UnityEngine.MonoBehaviour
 					(BombPositionClass.allBombPositions[1] as BombPositionClass).gameObject.active = true;
 					_currentHintShow = 5;
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					_mustCloseBoxON = (_canCloseBoxON = true);
 					(BombPositionClass.allBombPositions[1] as BombPositionClass).gameObject.active = false;
@@ -748,7 +748,7 @@ public class Tutorial : UnityEngine.MonoBehaviour
 					});
 					_currentInterfaceHintShow = 9;
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					_mustExplode = (_canExplode = true);
 					Tutorial.FingerPhaseTap2D(new UnityEngine.Vector3[]
@@ -770,18 +770,18 @@ public class Tutorial : UnityEngine.MonoBehaviour
 				Tutorial.DisableCapability();
 				_canShowHeightPlane = true;
 				int currentTutorial;
-				if ((currentTutorial = _currentTutorial) == num++)
+				if ((currentTutorial = _currentTutorial) == step++)
 				{
 					_mustWaitForClick = true;
 					_currentHintShow = 5;
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					_mustWaitForClick = true;
 					_currentHintShow = 6;
 					CameraClass.MoveTo(LevelGame.GetHintPoint(6), new UnityEngine.Vector3(-45f, 20f, 2.5f));
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					_mustShowHeightPlane = (_canShowHeightPlane = true);
 					Tutorial.FingerPhaseTap2D(new UnityEngine.Vector3[]
@@ -791,7 +791,7 @@ public class Tutorial : UnityEngine.MonoBehaviour
 					});
 					_currentInterfaceHintShow = 5;
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					_dontHideHeightPlaneType = HEIGHT_PLANE_TYPE.GREEN;
 					_canShowHeightPlane = false;
@@ -799,14 +799,14 @@ public class Tutorial : UnityEngine.MonoBehaviour
 					CameraClass.MoveTo(LevelGame.GetHintPoint(4), new UnityEngine.Vector3(20f, 10f, 3.4f));
 					_mustWaitForClick = true;
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					_mustSelectBeam = (_canSelectBeam = true);
 					_mustSelectBeamIndex = 4;
 					_currentHintShow = 3;
 					Tutorial.FingerPhaseTap3D(LevelGame.GetHintPoint(3) + new UnityEngine.Vector3(0, -0.05f, 0), 0f);
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					_canSelectBeam = (_canSetMoveBomb = (_mustRemoveBomb = true));
 					_mustSelectBeamIndex = 4;
@@ -817,7 +817,7 @@ public class Tutorial : UnityEngine.MonoBehaviour
 						UnityEngine.Vector3.zero
 					});
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					_mustCloseBoxOFF = (_canCloseBoxOFF = true);
 					Tutorial.FingerPhaseTap2D(new UnityEngine.Vector3[]
@@ -827,7 +827,7 @@ public class Tutorial : UnityEngine.MonoBehaviour
 					});
 					_currentInterfaceHintShow = 8;
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					_mustClear = (_canClear = true);
 					Tutorial.FingerPhaseTap2D(new UnityEngine.Vector3[]
@@ -838,7 +838,7 @@ public class Tutorial : UnityEngine.MonoBehaviour
 					CameraClass.MoveTo(new UnityEngine.Vector3(0.3f, 1f, -0.2f), new UnityEngine.Vector3(-45f, 0, 2.5f));
 					_currentInterfaceHintShow = 6;
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					(BombPositionClass.allBombPositions[0] as BombPositionClass).gameObject.active = true;
 					_mustSelectBeam = (_canSelectBeam = true);
@@ -846,7 +846,7 @@ public class Tutorial : UnityEngine.MonoBehaviour
 					_currentHintShow = 1;
 					CameraClass.MoveTo(LevelGame.GetHintPoint(1), new UnityEngine.Vector3(-45f, 0, 2.5f));
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					_canSelectBeam = true;
 					_mustSelectBeamIndex = 1;
@@ -855,7 +855,7 @@ public class Tutorial : UnityEngine.MonoBehaviour
 					_mustSetMoveBombRotation = 4;
 					_currentHintShow = 1;
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					(BombPositionClass.allBombPositions[0] as BombPositionClass).gameObject.active = false;
 					_mustCloseBoxON = (_canCloseBoxON = true);
@@ -867,7 +867,7 @@ public class Tutorial : UnityEngine.MonoBehaviour
 					_mustFlipFinger = true;
 					_currentInterfaceHintShow = 9;
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					(BombPositionClass.allBombPositions[1] as BombPositionClass).gameObject.active = true;
 					_mustSelectBeam = (_canSelectBeam = true);
@@ -875,7 +875,7 @@ public class Tutorial : UnityEngine.MonoBehaviour
 					_currentHintShow = 0;
 					CameraClass.MoveTo(LevelGame.GetHintPoint(0), new UnityEngine.Vector3(45f, 0, 2.5f));
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					_canSelectBeam = true;
 					_mustSelectBeamIndex = 2;
@@ -884,7 +884,7 @@ public class Tutorial : UnityEngine.MonoBehaviour
 					_mustSetMoveBombRotation = 4;
 					_currentHintShow = 0;
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					(BombPositionClass.allBombPositions[1] as BombPositionClass).gameObject.active = false;
 					_mustCloseBoxON = (_canCloseBoxON = true);
@@ -896,7 +896,7 @@ public class Tutorial : UnityEngine.MonoBehaviour
 					_mustFlipFinger = true;
 					_currentInterfaceHintShow = 9;
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					_mustExplode = (_canExplode = true);
 					Tutorial.FingerPhaseTap2D(new UnityEngine.Vector3[]
@@ -919,13 +919,13 @@ public class Tutorial : UnityEngine.MonoBehaviour
 				Tutorial.DisableCapability();
 				_canShowHeightPlane = true;
 				int currentTutorial;
-				if ((currentTutorial = _currentTutorial) == num++)
+				if ((currentTutorial = _currentTutorial) == step++)
 				{
 					_mustWaitForClick = true;
 					_currentHintShow = 2;
 					CameraClass.MoveTo(LevelGame.GetHintPoint(2), new UnityEngine.Vector3(90f, 20f, 5f));
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					_mustShowHeightPlane = (_canShowHeightPlane = true);
 					Tutorial.FingerPhaseTap2D(new UnityEngine.Vector3[]
@@ -936,7 +936,7 @@ public class Tutorial : UnityEngine.MonoBehaviour
 					CameraClass.MoveToStartPosition();
 					_currentInterfaceHintShow = 5;
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					_canShowHeightPlane = false;
 					CameraClass.MoveTo(LevelGame.GetHintPoint(0), new UnityEngine.Vector3(45f, 20f, 4.4f));
@@ -944,7 +944,7 @@ public class Tutorial : UnityEngine.MonoBehaviour
 					_dontHideHeightPlaneType = HEIGHT_PLANE_TYPE.GOLD;
 					_mustWaitForClick = true;
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					(BombPositionClass.allBombPositions[0] as BombPositionClass).gameObject.active = true;
 					_mustSelectBeam = (_canSelectBeam = true);
@@ -952,13 +952,13 @@ public class Tutorial : UnityEngine.MonoBehaviour
 					_currentHintShow = 1;
 					CameraClass.MoveTo(LevelGame.GetHintPoint(1), new UnityEngine.Vector3(0, 0, 1.9f));
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					_currentInterfaceHintShow = 1;
 					_currentInterfaceHintText = 1;
 					_mustWaitForClick = true;
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					_canSelectBeam = true;
 					_mustSelectBeamIndex = 0;
@@ -967,7 +967,7 @@ public class Tutorial : UnityEngine.MonoBehaviour
 					_mustSetMoveBombRotation = 4;
 					_currentHintShow = 1;
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					(BombPositionClass.allBombPositions[0] as BombPositionClass).gameObject.active = false;
 					_mustSetChangeBomb = (_canSetChangeBomb = true);
@@ -980,7 +980,7 @@ public class Tutorial : UnityEngine.MonoBehaviour
 					_currentInterfaceHintShow = 1;
 					_currentInterfaceHintText = 11;
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					_mustCloseBoxON = (_canCloseBoxON = true);
 					Tutorial.FingerPhaseTap2D(new UnityEngine.Vector3[]
@@ -991,7 +991,7 @@ public class Tutorial : UnityEngine.MonoBehaviour
 					_mustFlipFinger = true;
 					_currentInterfaceHintShow = 9;
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					(BombPositionClass.allBombPositions[1] as BombPositionClass).gameObject.active = true;
 					_mustSelectBeam = (_canSelectBeam = true);
@@ -999,7 +999,7 @@ public class Tutorial : UnityEngine.MonoBehaviour
 					_currentHintShow = 3;
 					CameraClass.MoveTo(LevelGame.GetHintPoint(3), new UnityEngine.Vector3(180f, 0, 2.5f));
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					_canSelectBeam = true;
 					_mustSelectBeamIndex = 1;
@@ -1008,7 +1008,7 @@ public class Tutorial : UnityEngine.MonoBehaviour
 					_mustSetMoveBombRotation = 2;
 					_currentHintShow = 3;
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					(BombPositionClass.allBombPositions[1] as BombPositionClass).gameObject.active = false;
 					_mustCloseBoxON = (_canCloseBoxON = true);
@@ -1020,7 +1020,7 @@ public class Tutorial : UnityEngine.MonoBehaviour
 					_mustFlipFinger = true;
 					_currentInterfaceHintShow = 9;
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					(BombPositionClass.allBombPositions[2] as BombPositionClass).gameObject.active = true;
 					_mustSelectBeam = (_canSelectBeam = true);
@@ -1028,7 +1028,7 @@ public class Tutorial : UnityEngine.MonoBehaviour
 					_currentHintShow = 4;
 					CameraClass.MoveTo(LevelGame.GetHintPoint(4), new UnityEngine.Vector3(-130f, 0, 2.5f));
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					_canSelectBeam = true;
 					_mustSelectBeamIndex = 2;
@@ -1037,7 +1037,7 @@ public class Tutorial : UnityEngine.MonoBehaviour
 					_mustSetMoveBombRotation = 1;
 					_currentHintShow = 4;
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					(BombPositionClass.allBombPositions[2] as BombPositionClass).gameObject.active = false;
 					_mustCloseBoxON = (_canCloseBoxON = true);
@@ -1049,7 +1049,7 @@ public class Tutorial : UnityEngine.MonoBehaviour
 					_mustFlipFinger = true;
 					_currentInterfaceHintShow = 9;
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					_mustExplode = (_canExplode = true);
 					Tutorial.FingerPhaseTap2D(new UnityEngine.Vector3[]
@@ -1072,13 +1072,13 @@ public class Tutorial : UnityEngine.MonoBehaviour
 				Tutorial.DisableCapability();
 				_canShowHeightPlane = true;
 				int currentTutorial;
-				if ((currentTutorial = _currentTutorial) == num++)
+				if ((currentTutorial = _currentTutorial) == step++)
 				{
 					_mustWaitForClick = true;
 					_currentHintShow = 2;
 					CameraClass.MoveTo(LevelGame.GetHintPoint(2), new UnityEngine.Vector3(135f, 0, 4f));
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					_mustSelectBeam = (_canSelectBeam = true);
 					_mustSelectBeamIndex = 0;
@@ -1088,7 +1088,7 @@ public class Tutorial : UnityEngine.MonoBehaviour
 					_currentHintShow = 1;
 					CameraClass.MoveTo(LevelGame.GetHintPoint(1), new UnityEngine.Vector3(-90f, 0, 3.4f));
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					_canSelectBeam = true;
 					_mustSelectBeamIndex = 0;
@@ -1110,7 +1110,7 @@ public class Tutorial : UnityEngine.MonoBehaviour
 					_currentHintShow = 4;
 					CameraClass.MoveTo(LevelGame.GetHintPoint(4), new UnityEngine.Vector3(180f, 0, 2.5f));
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					(BombPositionClass.allBombPositions[0] as BombPositionClass).gameObject.active = false;
 					_mustCloseBoxON = (_canCloseBoxON = true);
@@ -1122,7 +1122,7 @@ public class Tutorial : UnityEngine.MonoBehaviour
 					_mustFlipFinger = true;
 					_currentInterfaceHintShow = 9;
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					_mustSelectBeam = (_canSelectBeam = true);
 					_mustSelectBeamIndex = 1;
@@ -1130,7 +1130,7 @@ public class Tutorial : UnityEngine.MonoBehaviour
 					_currentHintShow = 0;
 					CameraClass.MoveTo(LevelGame.GetHintPoint(0), new UnityEngine.Vector3(180f, 0, 2.5f));
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					_mustSetChangeBomb = (_canSetChangeBomb = true);
 					_mustSetChangeBombType = BOMB_TYPE.DOUBLE;
@@ -1142,7 +1142,7 @@ public class Tutorial : UnityEngine.MonoBehaviour
 					_currentInterfaceHintShow = 1;
 					_currentInterfaceHintText = 11;
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					_canSelectBeam = true;
 					_mustSelectBeamIndex = 1;
@@ -1160,19 +1160,19 @@ public class Tutorial : UnityEngine.MonoBehaviour
 					CameraClass.MoveTo(LevelGame.GetHintPoint(3), new UnityEngine.Vector3(90f, 0, 2.5f));
 					_currentHintShow = 3;
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					(BombPositionClass.allBombPositions[1] as BombPositionClass).gameObject.active = false;
 					_mustWaitForClick = true;
 					_currentInterfaceHintShow = 10;
 					_currentInterfaceHintText = 13;
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					// This step has no content of its own and passes straight on to the next one.
 					Tutorial.NextTutorial();
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					_mustSetOrder = (_canSetOrder = true);
 					_mustSetOrderValue = 1;
@@ -1185,7 +1185,7 @@ public class Tutorial : UnityEngine.MonoBehaviour
 					_mustFlipFinger = true;
 					_mustFlipFingerV = true;
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					_mustCloseBoxON = (_canCloseBoxON = true);
 					Tutorial.FingerPhaseTap2D(new UnityEngine.Vector3[]
@@ -1195,7 +1195,7 @@ public class Tutorial : UnityEngine.MonoBehaviour
 					});
 					_currentInterfaceHintShow = 9;
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					_mustExplode = (_canExplode = true);
 					Tutorial.FingerPhaseTap2D(new UnityEngine.Vector3[]
@@ -1216,12 +1216,12 @@ public class Tutorial : UnityEngine.MonoBehaviour
 			{
 				Tutorial.DisableCapability();
 				int currentTutorial;
-				if ((currentTutorial = _currentTutorial) == num++)
+				if ((currentTutorial = _currentTutorial) == step++)
 				{
 					_mustWaitForClick = true;
 					_currentHintShow = 0;
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					_mustWaitForClick = true;
 					_currentHintShow = 1;
@@ -1238,24 +1238,24 @@ public class Tutorial : UnityEngine.MonoBehaviour
 				// DisableCapability restrict input; the others merely add requirements.
 				Tutorial.ResetCapability();
 				int currentTutorial;
-				if ((currentTutorial = _currentTutorial) == num++)
+				if ((currentTutorial = _currentTutorial) == step++)
 				{
 					Tutorial.DisableCapability();
 					_mustWaitForClick = true;
 					_currentHintShow = 0;
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					_mustWaitForClick = true;
 					_currentHintShow = 1;
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					_mustSelectBeam = (_canSelectBeam = true);
 					// -1 lets any beam satisfy the selection requirement.
 					_mustSelectBeamIndex = -1;
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					_mustWaitForClick = true;
 					_currentInterfaceHintShow = 2;
@@ -1270,23 +1270,23 @@ public class Tutorial : UnityEngine.MonoBehaviour
 			{
 				Tutorial.ResetCapability();
 				int currentTutorial;
-				if ((currentTutorial = _currentTutorial) == num++)
+				if ((currentTutorial = _currentTutorial) == step++)
 				{
 					Tutorial.DisableCapability();
 					_mustWaitForClick = true;
 					_currentHintShow = 0;
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					_mustWaitForClick = true;
 					_currentHintShow = 1;
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					_mustSelectBeam = (_canSelectBeam = true);
 					_mustSelectBeamIndex = -1;
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					_mustWaitForClick = true;
 					_currentInterfaceHintShow = 3;
@@ -1301,7 +1301,7 @@ public class Tutorial : UnityEngine.MonoBehaviour
 			{
 				Tutorial.ResetCapability();
 				int currentTutorial;
-				if ((currentTutorial = _currentTutorial) == num++)
+				if ((currentTutorial = _currentTutorial) == step++)
 				{
 					Tutorial.DisableCapability();
 					_mustHelp = (_canHelp = true);
@@ -1313,14 +1313,14 @@ public class Tutorial : UnityEngine.MonoBehaviour
 						HintCloudClass.GetInterfaceHintPosition(4)[1] - new UnityEngine.Vector3(0, 0.027f, 0)
 					});
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					Tutorial.DisableCapability();
 					_mustWaitForClick = true;
 					_currentInterfaceHintShow = 11;
 					_currentInterfaceHintText = 14;
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					Tutorial.DisableCapability();
 					_mustHelp = (_canHelp = true);
@@ -1333,14 +1333,14 @@ public class Tutorial : UnityEngine.MonoBehaviour
 						HintCloudClass.GetInterfaceHintPosition(12)[1] - new UnityEngine.Vector3(-0.01f, 0.027f, 0)
 					});
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					Tutorial.DisableCapability();
 					_mustWaitForClick = true;
 					_currentInterfaceHintShow = 12;
 					_currentInterfaceHintText = 15;
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					Tutorial.DisableCapability();
 					_mustHelp = (_canHelp = true);
@@ -1353,14 +1353,14 @@ public class Tutorial : UnityEngine.MonoBehaviour
 						HintCloudClass.GetInterfaceHintPosition(13)[1] - new UnityEngine.Vector3(-0.01f, 0.027f, 0)
 					});
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					Tutorial.DisableCapability();
 					_mustWaitForClick = true;
 					_currentInterfaceHintShow = 13;
 					_currentInterfaceHintText = 16;
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					Tutorial.DisableCapability();
 					_mustHelp = (_canHelp = true);
@@ -1373,13 +1373,13 @@ public class Tutorial : UnityEngine.MonoBehaviour
 						HintCloudClass.GetInterfaceHintPosition(14)[1] - new UnityEngine.Vector3(-0.01f, 0.027f, 0)
 					});
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					_mustWaitForClick = true;
 					_currentHintShow = 0;
 					CameraClass.MoveTo(LevelGame.GetHintPoint(0), new UnityEngine.Vector3(-45f, 40f, 3.5f));
 				}
-				else if (currentTutorial == num++)
+				else if (currentTutorial == step++)
 				{
 					Tutorial.ResetCapability();
 					CameraClass.SetTarget(null);
@@ -1398,7 +1398,7 @@ public class Tutorial : UnityEngine.MonoBehaviour
 				Tutorial.ResetCapability();
 				// When the aerobomb is unavailable, this step is skipped; the next call finds no
 				// matching branch and only the reset above remains.
-				if (_currentTutorial == num++)
+				if (_currentTutorial == step++)
 				{
 					if (!PlayerProgressDemolition.IsAerobombAvailable())
 					{
