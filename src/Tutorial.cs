@@ -232,15 +232,15 @@ public class Tutorial : UnityEngine.MonoBehaviour
 			case FINGER_PHASE.SLIDE:
 			{
 				position = GameMenu.GetCamera().WorldToScreenPoint(position);
-				UnityEngine.Vector3 vector = UnityEngine.Vector3.zero;
+				UnityEngine.Vector3 stroke = UnityEngine.Vector3.zero;
 				if (!_vertical)
 				{
-					vector = new UnityEngine.Vector3(0.06f, 0, 0);
+					stroke = new UnityEngine.Vector3(0.06f, 0, 0);
 				}
 				else
 				{
 					// In vertical mode, the stroke runs downward by 0.08 of the screen height.
-					vector = -new UnityEngine.Vector3(0, 0.08f, 0);
+					stroke = -new UnityEngine.Vector3(0, 0.08f, 0);
 				}
 				position.x /= UnityEngine.Screen.width;
 				position.y /= UnityEngine.Screen.height;
@@ -248,7 +248,7 @@ public class Tutorial : UnityEngine.MonoBehaviour
 				// Offset = clamp(-cos(pi*t/2)*1.2, -1, 1). At t=4 the raw value is -1.2 and is
 				// clamped to -1; at t=2 it is +1.2, clamped to +1; at t=3 it is 0. The factor 1.2
 				// with clamping makes the finger rest briefly at each end of the stroke.
-				position += vector * UnityEngine.Mathf.Clamp(-UnityEngine.Mathf.Cos(_fingerPhaseTime / 2f * 3.1415927f) * 1.2f, -1f, 1f);
+				position += stroke * UnityEngine.Mathf.Clamp(-UnityEngine.Mathf.Cos(_fingerPhaseTime / 2f * 3.1415927f) * 1.2f, -1f, 1f);
 				finger[0].transform.position = position;
 				// The finger is pressed for the first half of the countdown (t of 2 or more) and
 				// lifted for the second half.
@@ -266,10 +266,10 @@ public class Tutorial : UnityEngine.MonoBehaviour
 		{
 			// Double-tap pattern: pressed in [0, 0.2) and (0.3, 0.5) of each 2-second half, and
 			// released between and after those windows.
-			float num = _fingerPhaseTime % 2f;
-			bool flag = num < 0.2f || (num > 0.3f && num < 0.5f);
-			finger[1].texture = fingerTextures[(!flag) ? 0 : 1];
-			circle[1].texture = fingerTextures[((!flag) ? 2 : 3)];
+			float halfCycleTime = _fingerPhaseTime % 2f;
+			bool pressed = halfCycleTime < 0.2f || (halfCycleTime > 0.3f && halfCycleTime < 0.5f);
+			finger[1].texture = fingerTextures[(!pressed) ? 0 : 1];
+			circle[1].texture = fingerTextures[((!pressed) ? 2 : 3)];
 		}
 	}
 
@@ -696,12 +696,11 @@ public class Tutorial : UnityEngine.MonoBehaviour
 					_mustSetMoveBomb = (_canSetMoveBomb = true);
 					_mustSetMoveBombPosition = -0.66f;
 					_mustSetMoveBombRotation = 2;
-					float num2 = -0.66f;
 					// The bomb-position marker is moved to the required offset (-0.66) before it
 					// is shown, so the marker matches the target checked in CanSetMoveBomb.
-					UnityEngine.Vector3 vector = (BombPositionClass.allBombPositions[0] as BombPositionClass).gameObject.transform.localPosition;
-					vector.y = num2;
-					(BombPositionClass.allBombPositions[0] as BombPositionClass).gameObject.transform.localPosition = vector;
+					UnityEngine.Vector3 markerPosition = (BombPositionClass.allBombPositions[0] as BombPositionClass).gameObject.transform.localPosition;
+					markerPosition.y = -0.66f;
+					(BombPositionClass.allBombPositions[0] as BombPositionClass).gameObject.transform.localPosition = markerPosition;
 					(BombPositionClass.allBombPositions[0] as BombPositionClass).gameObject.active = true;
 					// Makes the slide animation move vertically (down) instead of horizontally for
 					// this step.
@@ -1486,11 +1485,11 @@ public class Tutorial : UnityEngine.MonoBehaviour
 			return;
 		}
 		bool isHorisontal = RotateScreen4.isHorisontal;
-		int num = 0;
-		while (num < HintCloudClass.allHintClouds.length)
+		int i = 0;
+		while (i < HintCloudClass.allHintClouds.length)
 		{
-			(HintCloudClass.allHintClouds[num] as HintCloudClass).gameObject.SetActiveRecursively(num == _currentHintShow && !CONST.DISABLE_TUTORIAL);
-			num++;
+			(HintCloudClass.allHintClouds[i] as HintCloudClass).gameObject.SetActiveRecursively(i == _currentHintShow && !CONST.DISABLE_TUTORIAL);
+			i++;
 		}
 		foreach (object current in HintCloudClass.allInterfaceHintClouds)
 		{
@@ -1504,14 +1503,14 @@ public class Tutorial : UnityEngine.MonoBehaviour
 				hintCloudClass = (HintCloudClass)current;
 			}
 			// Interface clouds are matched by their own index field, not by list position.
-			bool flag = hintCloudClass.index == _currentInterfaceHintShow && !CONST.DISABLE_TUTORIAL;
-			if (flag && _currentInterfaceHintText >= 0)
+			bool shown = hintCloudClass.index == _currentInterfaceHintShow && !CONST.DISABLE_TUTORIAL;
+			if (shown && _currentInterfaceHintText >= 0)
 			{
 				// The text index can differ from the show index; this lets one cloud display
 				// different texts on different steps.
 				hintCloudClass.Setup(_interfaceText[_currentInterfaceHintText].Replace(" ", "_"));
 			}
-			hintCloudClass.gameObject.SetActiveRecursively(flag);
+			hintCloudClass.gameObject.SetActiveRecursively(shown);
 		}
 		// The finger is mirrored by setting the signs of the inset's x and width: a positive x
 		// with a negative width draws it flipped. It is flipped in landscape when an interface
