@@ -248,7 +248,7 @@ public class Tutorial : UnityEngine.MonoBehaviour
 				// Offset = clamp(-cos(pi*t/2)*1.2, -1, 1). At t=4 the raw value is -1.2 and is
 				// clamped to -1; at t=2 it is +1.2, clamped to +1; at t=3 it is 0. The factor 1.2
 				// with clamping makes the finger rest briefly at each end of the stroke.
-				position += stroke * UnityEngine.Mathf.Clamp(-UnityEngine.Mathf.Cos(_fingerPhaseTime / 2f * 3.1415927f) * 1.2f, -1f, 1f);
+				position += stroke * UnityEngine.Mathf.Clamp(-UnityEngine.Mathf.Cos(_fingerPhaseTime / 2f * UnityEngine.Mathf.PI) * 1.2f, -1f, 1f);
 				finger[0].transform.position = position;
 				// The finger is pressed for the first half of the countdown (t of 2 or more) and
 				// lifted for the second half.
@@ -379,8 +379,8 @@ public class Tutorial : UnityEngine.MonoBehaviour
 
 	public static BOMB_TYPE GetBombType(int index)
 	{
-		// Returns 2 only for index 1 on level 3; every other case returns 1.
-		return (BOMB_TYPE)((index != 1 || LevelGame.GetLevelNumber() != 3) ? 1 : 2);
+		// Returns DOUBLE only for index 1 on level 3; every other case returns NORMAL.
+		return (index != 1 || LevelGame.GetLevelNumber() != 3) ? BOMB_TYPE.NORMAL : BOMB_TYPE.DOUBLE;
 	}
 
 	public static bool CanSelectBeam(int beamIndex)
