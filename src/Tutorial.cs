@@ -348,7 +348,7 @@ public class Tutorial : UnityEngine.MonoBehaviour
 	public static void SetOrientation(bool isHorisontal)
 	{
 		// While paused, the orientation change leaves the visibility as it is.
-		if ((bool)_this && !GameMenu.IsPause())
+		if (_this && !GameMenu.IsPause())
 		{
 			Tutorial.HideUnhide(_isVisible);
 		}
@@ -1455,7 +1455,7 @@ public class Tutorial : UnityEngine.MonoBehaviour
 			{
 				hintCloudClass = (HintCloudClass)current;
 			}
-			if ((bool)hintCloudClass)
+			if (hintCloudClass)
 			{
 				hintCloudClass.gameObject.SetActiveRecursively(false);
 			}
@@ -1471,7 +1471,7 @@ public class Tutorial : UnityEngine.MonoBehaviour
 			{
 				hintCloudClass = (HintCloudClass)current2;
 			}
-			if ((bool)hintCloudClass)
+			if (hintCloudClass)
 			{
 				hintCloudClass.gameObject.SetActiveRecursively(false);
 			}
