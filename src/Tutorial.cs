@@ -172,12 +172,12 @@ public class Tutorial : UnityEngine.MonoBehaviour
 		UnityEngine.Color color = posMat.color;
 		color.b = alpha;
 		posMat.color = color;
-		UnityEngine.Color color2 = posMat.color;
-		color2.g = alpha;
-		posMat.color = color2;
-		UnityEngine.Color color3 = posMat.color;
-		color3.r = alpha;
-		posMat.color = color3;
+		color = posMat.color;
+		color.g = alpha;
+		posMat.color = color;
+		color = posMat.color;
+		color.r = alpha;
+		posMat.color = color;
 	}
 
 	public override void LateUpdate()
@@ -1460,16 +1460,16 @@ public class Tutorial : UnityEngine.MonoBehaviour
 				hintCloudClass.gameObject.SetActiveRecursively(false);
 			}
 		}
-		foreach (object current2 in HintCloudClass.allInterfaceHintClouds)
+		foreach (object current in HintCloudClass.allInterfaceHintClouds)
 		{
 			HintCloudClass hintCloudClass;
-			if (!(current2 is HintCloudClass))
+			if (!(current is HintCloudClass))
 			{
-				hintCloudClass = (HintCloudClass)Boo.Lang.Runtime.RuntimeServices.Coerce(current2, typeof(HintCloudClass));
+				hintCloudClass = (HintCloudClass)Boo.Lang.Runtime.RuntimeServices.Coerce(current, typeof(HintCloudClass));
 			}
 			else
 			{
-				hintCloudClass = (HintCloudClass)current2;
+				hintCloudClass = (HintCloudClass)current;
 			}
 			if (hintCloudClass)
 			{
@@ -1547,12 +1547,12 @@ public class Tutorial : UnityEngine.MonoBehaviour
 			return;
 		}
 		// Default: negative y and positive height, which draws the finger unflipped.
-		UnityEngine.Rect pixelInset8 = _this.finger[0].pixelInset;
-		pixelInset8.y = -UnityEngine.Mathf.Abs(_this.finger[0].pixelInset.y);
-		_this.finger[0].pixelInset = pixelInset8;
-		pixelInset8 = _this.finger[0].pixelInset;
-		pixelInset8.height = UnityEngine.Mathf.Abs(_this.finger[0].pixelInset.height);
-		_this.finger[0].pixelInset = pixelInset8;
+		UnityEngine.Rect inset = _this.finger[0].pixelInset;
+		inset.y = -UnityEngine.Mathf.Abs(_this.finger[0].pixelInset.y);
+		_this.finger[0].pixelInset = inset;
+		inset = _this.finger[0].pixelInset;
+		inset.height = UnityEngine.Mathf.Abs(_this.finger[0].pixelInset.height);
+		_this.finger[0].pixelInset = inset;
 	}
 
 	public override void Main()
