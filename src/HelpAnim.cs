@@ -71,10 +71,10 @@ public class HelpAnim : MonoBehaviour
                 // Half a sine over the show time: alpha rises and falls back to zero. Scaled by
                 // 1.3 and capped at 1 it stays fully visible near the peak; e.g. 0.7 * min(1.3*1,
                 // 1) = 0.7 at the middle.
-                float _at = Mathf.Sin((_time - CONST.helpHideTime) / CONST.helpShowTime * Mathf.PI);
-                _at *= 1.3f;
-                _at = Mathf.Min(_at, 1);
-                alcolor.a = 0.7f * _at;
+                float fade = Mathf.Sin((_time - CONST.helpHideTime) / CONST.helpShowTime * Mathf.PI);
+                fade *= 1.3f;
+                fade = Mathf.Min(fade, 1);
+                alcolor.a = 0.7f * fade;
 
                 mat.color = alcolor;
             }
