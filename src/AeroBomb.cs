@@ -27,12 +27,12 @@ public class AeroBomb : UnityEngine.MonoBehaviour
     #region Methods
     public virtual void Awake()
     {
-        UnityEngine.Vector3 tmpVector3;
+        UnityEngine.Vector3 tilt;
         // Random tilt of up to ±10 degrees on X and Z, so the fall line is slightly slanted.
-        tmpVector3 = new UnityEngine.Vector3(UnityEngine.Random.value*20-10, (float)(0), UnityEngine.Random.value*20-10);
-        UnityEngine.Quaternion a = transform.rotation;
-        a.eulerAngles = tmpVector3;
-        transform.rotation = a;
+        tilt = new UnityEngine.Vector3(UnityEngine.Random.value*20-10, 0, UnityEngine.Random.value*20-10);
+        UnityEngine.Quaternion rotation = transform.rotation;
+        rotation.eulerAngles = tilt;
+        transform.rotation = rotation;
         // Start height is 10 units per second of fall time, along the tilted up axis, so the bomb
         // reaches the origin exactly when _time hits 0.
         transform.position = transform.up*_time*10;
@@ -52,52 +52,52 @@ public class AeroBomb : UnityEngine.MonoBehaviour
                 // Snaps to the origin and clears the tilt, because the last fall step leaves it
                 // short of zero.
                 transform.position = UnityEngine.Vector3.zero;
-                UnityEngine.Vector3 tmpVector3;
-                tmpVector3 = UnityEngine.Vector3.zero;
-                UnityEngine.Quaternion a = transform.rotation;
-                a.eulerAngles = tmpVector3;
-                transform.rotation = a;
-                ((UnityEngine.ParticleEmitter)UnityEngine.Object.Instantiate(fx)).transform.position = new UnityEngine.Vector3(1, (float)0.5, (float)(0));
-                ((UnityEngine.ParticleEmitter)UnityEngine.Object.Instantiate(fx)).transform.position = new UnityEngine.Vector3((float)-1, (float)0.5, (float)(0));
-                ((UnityEngine.ParticleEmitter)UnityEngine.Object.Instantiate(fx)).transform.position = new UnityEngine.Vector3((float)(0), (float)0.5, (float)1);
-                ((UnityEngine.ParticleEmitter)UnityEngine.Object.Instantiate(fx)).transform.position = new UnityEngine.Vector3((float)(0), (float)0.5, (float)-1);
+                UnityEngine.Vector3 tilt;
+                tilt = UnityEngine.Vector3.zero;
+                UnityEngine.Quaternion rotation = transform.rotation;
+                rotation.eulerAngles = tilt;
+                transform.rotation = rotation;
+                ((UnityEngine.ParticleEmitter)UnityEngine.Object.Instantiate(fx)).transform.position = new UnityEngine.Vector3(1, (float)0.5, 0);
+                ((UnityEngine.ParticleEmitter)UnityEngine.Object.Instantiate(fx)).transform.position = new UnityEngine.Vector3(-1, (float)0.5, 0);
+                ((UnityEngine.ParticleEmitter)UnityEngine.Object.Instantiate(fx)).transform.position = new UnityEngine.Vector3(0, (float)0.5, 1);
+                ((UnityEngine.ParticleEmitter)UnityEngine.Object.Instantiate(fx)).transform.position = new UnityEngine.Vector3(0, (float)0.5, -1);
                 // Hides the bomb mesh while the object stays alive to run the fade phases.
                 renderer.enabled=false;		
                 CameraClass.BigShake();
-                System.Collections.IEnumerator aEnumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(BeamClass.allBeams);
-                while (aEnumerator.MoveNext()) {
-                    object aObj = aEnumerator.Current;
-                    if (!(aObj is BeamClass)) aObj = RuntimeServices.Coerce(aObj, typeof(BeamClass));
-                    var element = (BeamClass)aObj;
+                System.Collections.IEnumerator beamEnumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(BeamClass.allBeams);
+                while (beamEnumerator.MoveNext()) {
+                    object beamObject = beamEnumerator.Current;
+                    if (!(beamObject is BeamClass)) beamObject = RuntimeServices.Coerce(beamObject, typeof(BeamClass));
+                    var beam = (BeamClass)beamObject;
                     {
                         // Each beam is pushed, then every child transform of it, so broken pieces
                         // also fly.
-                        ApplyExplosion(element.rigidbody);
-                        UnityScript.Lang.UnityRuntimeServices.Update(aEnumerator, element);
-                        System.Collections.IEnumerator aEnumerator2 = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(element.transform);
+                        ApplyExplosion(beam.rigidbody);
+                        UnityScript.Lang.UnityRuntimeServices.Update(beamEnumerator, beam);
+                        System.Collections.IEnumerator childEnumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(beam.transform);
                         {
-                            UnityScript.Lang.UnityRuntimeServices.Update(aEnumerator, element);
-                            while(aEnumerator2.MoveNext()) {
-                                object aObj2 = aEnumerator2.Current;
-                                if (!(aObj2 is UnityEngine.Transform)) aObj2 = RuntimeServices.Coerce(aObj2, typeof(UnityEngine.Transform));
-                                var element2 = (UnityEngine.Transform)aObj2;
+                            UnityScript.Lang.UnityRuntimeServices.Update(beamEnumerator, beam);
+                            while(childEnumerator.MoveNext()) {
+                                object childObject = childEnumerator.Current;
+                                if (!(childObject is UnityEngine.Transform)) childObject = RuntimeServices.Coerce(childObject, typeof(UnityEngine.Transform));
+                                var child = (UnityEngine.Transform)childObject;
                                 {
-                                    ApplyExplosion(element2.rigidbody);
-                                    UnityScript.Lang.UnityRuntimeServices.Update(aEnumerator2, element2);
+                                    ApplyExplosion(child.rigidbody);
+                                    UnityScript.Lang.UnityRuntimeServices.Update(childEnumerator, child);
                                 }
                             }
                         }
                     }
                 }
                 {
-                    System.Collections.IEnumerator aEnumerator2 = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(TriangleClass.allTriangles);
-                    while(aEnumerator2.MoveNext()) {
-                        object aObj = aEnumerator2.Current;
-                        if (!(aObj is TriangleClass)) aObj = RuntimeServices.Coerce(aObj, typeof(TriangleClass));
-                        var element2 = (TriangleClass)aObj;
+                    System.Collections.IEnumerator triangleEnumerator = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(TriangleClass.allTriangles);
+                    while(triangleEnumerator.MoveNext()) {
+                        object triangleObject = triangleEnumerator.Current;
+                        if (!(triangleObject is TriangleClass)) triangleObject = RuntimeServices.Coerce(triangleObject, typeof(TriangleClass));
+                        var triangle = (TriangleClass)triangleObject;
                         {
-                            ApplyExplosion(element2.rigidbody);
-                            UnityScript.Lang.UnityRuntimeServices.Update(aEnumerator2, element2);
+                            ApplyExplosion(triangle.rigidbody);
+                            UnityScript.Lang.UnityRuntimeServices.Update(triangleEnumerator, triangle);
                         }
                     }
                 }
@@ -123,23 +123,23 @@ public class AeroBomb : UnityEngine.MonoBehaviour
             {
                 // Walks backward because Remove may take the beam out of allBeams while it is
                 // being walked.
-                int anonymousIndex1 = checked(BeamClass.allBeams.length - 1);
-                while (anonymousIndex1 >= 0)
+                int beamIndex = BeamClass.allBeams.length - 1;
+                while (beamIndex >= 0)
                 {
-                    object obj = BeamClass.allBeams[anonymousIndex1];
+                    object obj = BeamClass.allBeams[beamIndex];
                     if (!(obj is BeamClass)) obj = RuntimeServices.Coerce(obj, typeof(BeamClass));
-                    var element = (BeamClass)obj;
-                    anonymousIndex1 = checked(anonymousIndex1 - 1);
-                    element.Remove();
+                    var beam = (BeamClass)obj;
+                    beamIndex = beamIndex - 1;
+                    beam.Remove();
                 }
-                int __index = 0;
+                int index = 0;
                 var items = after;
-                int __len = items.Length;
-                while (__index < __len)
+                int count = items.Length;
+                while (index < count)
                 {
-                    var item = items[__index];
+                    var item = items[index];
                    ((UnityEngine.GameObject) UnityEngine.Object.Instantiate(item)).transform.parent = transform;
-                    __index = checked(__index + 1);
+                    index = index + 1;
                 }
                 
                 CameraClass.Shake();
@@ -178,9 +178,9 @@ public class AeroBomb : UnityEngine.MonoBehaviour
         position = rigidbody.ClosestPointOnBounds(UnityEngine.Vector3.zero);
         // Sleeping bodies would ignore the force.
         rigidbody.WakeUp();
-        var e = (float)(500*rigidbody.mass);
-        var f = position.normalized*e;
-        rigidbody.AddForceAtPosition(f, position);
+        var strength = 500*rigidbody.mass;
+        var force = position.normalized*strength;
+        rigidbody.AddForceAtPosition(force, position);
     }
     #endregion
 }
