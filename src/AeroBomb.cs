@@ -21,7 +21,7 @@ public class AeroBomb : UnityEngine.MonoBehaviour
     public UnityEngine.ParticleEmitter fx;
     public UnityEngine.GUITexture cam;
     public UnityEngine.GameObject[] after;
-    public bk _Clear;
+    public ClearCallback _Clear;
     #endregion
 
     #region Methods

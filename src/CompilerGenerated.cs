@@ -3,5 +3,5 @@ namespace CompilerGenerated
 	/// <summary>
 	/// A call with no arguments and no result, as AeroBomb hands LevelGame.Clear on.
 	/// </summary>
-	public delegate void bk();
+	public delegate void ClearCallback();
 }
