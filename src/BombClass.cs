@@ -143,10 +143,10 @@ public class BombClass : MonoBehaviour
 		// Moves the bomb out from the beam's axis by half the beam width plus half the bomb width,
 		// so it sits on the chosen face.
 		transform.localPosition = transform.localPosition + CONST.bombRotationPosition[rotation]*(parentBeam.width + WIDTH)*0.5f;
-		Vector3 vector3 = new Vector3(0, CONST.bombRotation[rotation], 0);
-		Quaternion rotation2 = transform.localRotation;
-		rotation2.eulerAngles = vector3;
-		transform.localRotation = rotation2;
+		Vector3 angles = new Vector3(0, CONST.bombRotation[rotation], 0);
+		Quaternion localRotation = transform.localRotation;
+		localRotation.eulerAngles = angles;
+		transform.localRotation = localRotation;
 	}
 	
 	public void RemoveBomb()
@@ -308,9 +308,9 @@ public class BombClass : MonoBehaviour
 			// The child pieces of the bent beam are not pushed on their own.
 			if(beam != bendedBeam)
 			{
-				foreach(Transform triangle in beam.transform)
+				foreach(Transform child in beam.transform)
 				{
-					ApplyExplosion((triangle as Transform).rigidbody);
+					ApplyExplosion(child.rigidbody);
 				}				
 			}
 		}

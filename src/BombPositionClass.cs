@@ -40,10 +40,10 @@ public class BombPositionClass : MonoBehaviour
 		// Offset by half the beam width plus half the marker width so the marker sits on the beam
 		// face.
 		bomb.transform.localPosition = bomb.transform.localPosition + CONST.bombRotationPosition[rotation]*(parentBeam.width + WIDTH)*0.5f;
-		Vector3 vector3 = new Vector3(0, CONST.bombRotation[rotation], 0);
-		Quaternion rotation2 = bomb.transform.localRotation;
-		rotation2.eulerAngles = vector3;
-		bomb.transform.localRotation = rotation2;
+		Vector3 angles = new Vector3(0, CONST.bombRotation[rotation], 0);
+		Quaternion localRotation = bomb.transform.localRotation;
+		localRotation.eulerAngles = angles;
+		bomb.transform.localRotation = localRotation;
 		
 		if(bomb)     Add(bomb); 
 		return bomb;
