@@ -15,7 +15,7 @@ public class LevelGame : LevelBase {
 	//Material[0] - карандаш
 	//Material[1] - выделенная белая
 	
-	private float _t = -1000f;
+	private float _lastClickTime = -1000f;
 	private bool _waitingDoubleClick = false;
 	private bool _mustPickNullBeam = true;
 
@@ -324,17 +324,17 @@ public class LevelGame : LevelBase {
 		_waitingDoubleClick = true;
 		// A second click within 0.3 s confirms the bomb setup; if confirming is refused, the
 		// pending deselect is cancelled.
-		if (Time.fixedTime - _t < 0.3f) if (!ConfirmSetupBomb()) _mustPickNullBeam = false;
-		_t = Time.fixedTime;
+		if (Time.fixedTime - _lastClickTime < 0.3f) if (!ConfirmSetupBomb()) _mustPickNullBeam = false;
+		_lastClickTime = Time.fixedTime;
 	}
 
 	private void WaitingDoubleClick() {
 		if (_waitingDoubleClick) {
 			// Once 0.3 s pass with no second click, the click counts as single and, if no beam was
 			// picked, deselects the current beam.
-			if (_t + 0.3f < Time.fixedTime) {
+			if (_lastClickTime + 0.3f < Time.fixedTime) {
 				_waitingDoubleClick = false;
-				_t = -100;
+				_lastClickTime = -100;
 				if (_mustPickNullBeam && Tutorial.CanCloseBox(false)) PickBeam(null, Vector3.zero);
 			}
 		}
