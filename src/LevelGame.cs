@@ -54,7 +54,7 @@ public class LevelGame : LevelBase {
 	[HideInInspector] public Material[] beamTransparentMaterials;
 	[HideInInspector] public PhysicMaterial[] beamPhysicMaterials;
 
-	private int isLevelEndCorrection = 0;
+	private int levelEndCheckCount = 0;
 	private float _levelTime;
 	private void CleanAll(){
 		BeamClass.allBeams.Clear();
@@ -662,7 +662,7 @@ public class LevelGame : LevelBase {
 		BeamClass.FreezeAll();
 		TriangleClass.FreezeAll();
 		lastBombType = BOMB_TYPE.DEFAULT;
-		isLevelEndCorrection = 0;
+		levelEndCheckCount = 0;
 	}
 
 	protected override object CreateHint(HintCloudParameter @params, int index)
@@ -707,10 +707,10 @@ public class LevelGame : LevelBase {
 
 	public override bool IsLevelEnd() {
 		if (BombClass.IsUnexplodedBombs() || !BeamClass.IsAllSleeping() || !TriangleClass.IsAllSleeping()) return false;
-		isLevelEndCorrection++;
+		levelEndCheckCount++;
 		// The level counts as ended only after more than five checks with no unexploded bombs and
 		// everything asleep; the counter is not reset when motion resumes, only in CreateObjects.
-		return isLevelEndCorrection > 5;
+		return levelEndCheckCount > 5;
 	}
 
 	public override void Update() {
