@@ -159,7 +159,7 @@ public class LevelGame : LevelBase {
 			for (int i = 0; i < hits.Length; i++) {
 				tempBeam = (BeamClass)hits[i].transform.gameObject.GetComponent(typeof(BeamClass));
 				// Beam types 4 and above cannot be selected.
-				if (tempBeam && (int)tempBeam.type < 4) {
+				if (tempBeam && tempBeam.type < BEAM_TYPE.UNBREAKABLE) {
 					if (currentBeam) {
 						// While a beam is selected, only that beam can be returned; others under
 						// the ray are ignored.
@@ -281,7 +281,7 @@ public class LevelGame : LevelBase {
 				if (isClick) {
 					// A click picks the nearest selectable beam within 100 units; a hover only
 					// keeps the current beam.
-					if (tempBeam && (int)tempBeam.type < 4 && hits[i].distance < minDistance && Tutorial.CanSelectBeam(tempBeam.index)) {
+					if (tempBeam && tempBeam.type < BEAM_TYPE.UNBREAKABLE && hits[i].distance < minDistance && Tutorial.CanSelectBeam(tempBeam.index)) {
 						minDistance = hits[i].distance;
 						pickedBeam = tempBeam;
 						point = hits[i].point;
@@ -602,7 +602,7 @@ public class LevelGame : LevelBase {
 
 	protected override object CreateZone(ZoneParameter @params, UnityScript.Lang.Array animObjects)
 	{
-		ZoneClass zone = (ZoneClass)(((GameObject)(Instantiate(zoneObjectPrefab)) as GameObject).GetComponent(typeof(ZoneClass)));
+		ZoneClass zone = (ZoneClass)(((GameObject)(Instantiate(zoneObjectPrefab))).GetComponent(typeof(ZoneClass)));
 		// The zone type number indexes both the zone materials and the ZONE_TYPE enum.
 		zone.circleRenderer.sharedMaterial = zoneMaterials[@params.type];
 		zone.transform.position = @params.position;
