@@ -17,9 +17,9 @@ public class FireClass : MonoBehaviour {
 	virtual public void  Update () {
 		
 		if (!LevelGame.IsDestruction()) { 
-			var fire_ = ((ParticleEmitter )fire.GetComponent(typeof(ParticleEmitter)));
-			var smoke_ = ((ParticleEmitter )smoke.GetComponent(typeof(ParticleEmitter)));
-			enabled = fire_.enabled = smoke_.enabled = false;
+			var fireEmitter = ((ParticleEmitter )fire.GetComponent(typeof(ParticleEmitter)));
+			var smokeEmitter = ((ParticleEmitter )smoke.GetComponent(typeof(ParticleEmitter)));
+			enabled = fireEmitter.enabled = smokeEmitter.enabled = false;
 		} 
 		
 		// Fire emission stops after endTime, smoke one second later, and the object is destroyed
