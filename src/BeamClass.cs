@@ -84,8 +84,8 @@ public class BeamClass : MonoBehaviour
 	{
 		MeshFilter filter = (MeshFilter)obj.AddComponent(typeof(MeshFilter));
 		filter.mesh = BoxMesh(size);
-		Renderer box = (Renderer)obj.AddComponent(typeof(MeshRenderer));
-		box.sharedMaterial = LevelGame.GetMaterial((int)type);
+		Renderer meshRenderer = (Renderer)obj.AddComponent(typeof(MeshRenderer));
+		meshRenderer.sharedMaterial = LevelGame.GetMaterial((int)type);
 	}
 
 	/// <summary>
