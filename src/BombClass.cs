@@ -281,7 +281,7 @@ public class BombClass : MonoBehaviour
 			sound.gameObject.active = true;
 		
 		bool isBeamCutted = false;
-		BeamClass[] cuttedBeams = default( BeamClass[]);
+		BeamClass[] cuttedBeams = null;
 		if(parentBeam && CanCutBeam(this.type, parentBeam.type))
 		{
 			cuttedBeams = parentBeam.Cut(parentBeam.bombPosition, true);
