@@ -49,125 +49,121 @@ public class AndroidLoader : UnityEngine.MonoBehaviour
     
     public virtual System.Collections.IEnumerator Start()
     {
-        AndroidLoader self_ = this;
         // Keeps Update idle while the files load one after another.
-        self_._canShow = false;
+        this._canShow = false;
         // Index 2 of the Inspector array is saved before the array is replaced, so at least three
         // textures must be assigned. It becomes the last slot, the one shown with the logo.
-        UnityEngine.Texture backupTexture = self_._splashTextures[2];
+        UnityEngine.Texture backupTexture = this._splashTextures[2];
         // Four slots: three loaded from StreamingAssets plus the saved texture. A slot whose load
         // fails stays null and is skipped later.
-        self_._splashTextures = new UnityEngine.Texture[4];
+        this._splashTextures = new UnityEngine.Texture[4];
         UnityEngine.WWW temp_www = new UnityEngine.WWW("file://" + UnityEngine.Application.dataPath + "/StreamingAssets/00.png");
         yield return temp_www;
         if (temp_www.error == null) {
-            self_._splashTextures[0] = temp_www.texture;
+            this._splashTextures[0] = temp_www.texture;
         } else {
             UnityEngine.Debug.Log(temp_www.error);
         }
         temp_www = new UnityEngine.WWW("file://" + UnityEngine.Application.dataPath + "/StreamingAssets/01.png");
         yield return temp_www;
         if (temp_www.error == null) {
-            self_._splashTextures[1] = temp_www.texture;
+            this._splashTextures[1] = temp_www.texture;
         } else {
             UnityEngine.Debug.Log(temp_www.error);
         }
         temp_www = new UnityEngine.WWW("file://" + UnityEngine.Application.dataPath + "/StreamingAssets/02.png");
         yield return temp_www;
         if (temp_www.error == null) {
-            self_._splashTextures[2] = temp_www.texture;
+            this._splashTextures[2] = temp_www.texture;
         } else {
             UnityEngine.Debug.Log(temp_www.error);
         }
-        self_._canShow = true;
-        self_._splashTextures[3] = backupTexture;
-        self_.Start_();
+        this._canShow = true;
+        this._splashTextures[3] = backupTexture;
+        this.Start_();
     }
     
     public virtual void Start_()
     {
-        AndroidLoader self_ = this;
-        self_._aspect = (1f * UnityEngine.Screen.width) / UnityEngine.Screen.height;
-        self_._currentTexture = -1;
+        this._aspect = (1f * UnityEngine.Screen.width) / UnityEngine.Screen.height;
+        this._currentTexture = -1;
         // The logo inset is scaled from a 1024-pixel-wide reference. A 2048-wide screen doubles
         // its width and height.
         float factor = (1f * UnityEngine.Screen.width) / 1024;
-        float tempX = self_.logo.guiTexture.pixelInset.width * factor;
-        UnityEngine.Rect tempRect = self_.logo.guiTexture.pixelInset;
+        float tempX = this.logo.guiTexture.pixelInset.width * factor;
+        UnityEngine.Rect tempRect = this.logo.guiTexture.pixelInset;
         float temp1 = tempRect.width = tempX;
-        UnityEngine.Rect temp = self_.logo.guiTexture.pixelInset = tempRect;
-        float tempY = self_.logo.guiTexture.pixelInset.height * factor;
-        UnityEngine.Rect tempRect1 = self_.logo.guiTexture.pixelInset;
+        UnityEngine.Rect temp = this.logo.guiTexture.pixelInset = tempRect;
+        float tempY = this.logo.guiTexture.pixelInset.height * factor;
+        UnityEngine.Rect tempRect1 = this.logo.guiTexture.pixelInset;
         float temp3 = tempRect1.height = tempY;
-        UnityEngine.Rect temp4 = self_.logo.guiTexture.pixelInset = tempRect1;
+        UnityEngine.Rect temp4 = this.logo.guiTexture.pixelInset = tempRect1;
         // SetNextTexture increments before it reads, so the index starts one before the first image.
-        self_.SetNextTexture();
+        this.SetNextTexture();
     }
     
     public virtual void Update()
     {
-        AndroidLoader self_ = this;
-        if (!self_._canShow) {
+        if (!this._canShow) {
             return ;
         }
         // Taps are ignored on the last image, so the logo screen always plays out.
-        if (self_._clickFlag && self_._currentTexture < self_._splashTextures.Length - 1) {
-            self_.Click();
+        if (this._clickFlag && this._currentTexture < this._splashTextures.Length - 1) {
+            this.Click();
         }
-        self_._time = self_._time - UnityEngine.Time.deltaTime;
-        self_.InputUpdate(UnityEngine.Time.deltaTime);
-        if (self_._time <= 0) {
-            self_._time = self_.fadeTime * 2f + self_.displayTime;
-            self_.SetNextTexture();
+        this._time = this._time - UnityEngine.Time.deltaTime;
+        this.InputUpdate(UnityEngine.Time.deltaTime);
+        if (this._time <= 0) {
+            this._time = this.fadeTime * 2f + this.displayTime;
+            this.SetNextTexture();
         }
         // With the defaults, _time between 3 and 4 is fade-in, between 1 and 3 is hold, and at or
         // below 1 is fade-out. Alpha goes between 0 and 0.5.
-        if (self_._time > self_.fadeTime + self_.displayTime) {
-            self_.guiTexture.color = new UnityEngine.Color(0.5f, 0.5f, 0.5f, 0.5f * (self_.fadeTime * 2f + self_.displayTime - self_._time) / (float)(self_.fadeTime));
-            if (self_._currentTexture == self_._splashTextures.Length - 1) {
-                self_.logo.guiTexture.color = self_.guiTexture.color;
+        if (this._time > this.fadeTime + this.displayTime) {
+            this.guiTexture.color = new UnityEngine.Color(0.5f, 0.5f, 0.5f, 0.5f * (this.fadeTime * 2f + this.displayTime - this._time) / (float)(this.fadeTime));
+            if (this._currentTexture == this._splashTextures.Length - 1) {
+                this.logo.guiTexture.color = this.guiTexture.color;
                 // The caption fades on a 0 to 1 alpha scale, twice the rate of the image.
-                self_.text.guiText.material.color = new UnityEngine.Color(1f, 0.9647059f, 0f, (self_.fadeTime * 2f + self_.displayTime - self_._time) / (float)(self_.fadeTime));
+                this.text.guiText.material.color = new UnityEngine.Color(1f, 0.9647059f, 0f, (this.fadeTime * 2f + this.displayTime - this._time) / (float)(this.fadeTime));
             }
-        } else if (self_._time > self_.fadeTime) {
-            if (self_._currentTexture == self_._splashTextures.Length - 1) {
+        } else if (this._time > this.fadeTime) {
+            if (this._currentTexture == this._splashTextures.Length - 1) {
                 // The last image never fades out. Loading starts once its hold begins, and
                 // disabling the component stops this from repeating.
-                self_.StartCoroutine_Auto(self_.LoadApplication());
-                self_.enabled = false;
+                this.StartCoroutine_Auto(this.LoadApplication());
+                this.enabled = false;
             }
-            self_.guiTexture.color = new UnityEngine.Color(0.5f, 0.5f, 0.5f, 0.5f);
+            this.guiTexture.color = new UnityEngine.Color(0.5f, 0.5f, 0.5f, 0.5f);
         } else {
-            self_.guiTexture.color = new UnityEngine.Color(0.5f, 0.5f, 0.5f, 0.5f * self_._time / (float)(self_.fadeTime));
+            this.guiTexture.color = new UnityEngine.Color(0.5f, 0.5f, 0.5f, 0.5f * this._time / (float)(this.fadeTime));
         }
     }
     
     private void SetNextTexture()
     {
-        AndroidLoader self_ = this;
-        self_._currentTexture = self_._currentTexture + 1;
-        if (self_._currentTexture == self_._splashTextures.Length - 1) {
-            self_.logo.active = true;
-            self_.text.active = true;
+        this._currentTexture = this._currentTexture + 1;
+        if (this._currentTexture == this._splashTextures.Length - 1) {
+            this.logo.active = true;
+            this.text.active = true;
         }
-        if (self_._currentTexture >= self_._splashTextures.Length) {
-            self_.StartCoroutine_Auto(self_.LoadApplication());
+        if (this._currentTexture >= this._splashTextures.Length) {
+            this.StartCoroutine_Auto(this.LoadApplication());
         } else {
-            UnityEngine.Texture temp0 = self_._splashTextures[self_._currentTexture];
+            UnityEngine.Texture temp0 = this._splashTextures[this._currentTexture];
             // A null slot from a failed load is skipped by recursing. Past the end, the scene load
             // starts.
             if (!((UnityEngine.Object)(temp0))) {
-                self_.SetNextTexture();
+                this.SetNextTexture();
                 return ;
             }
-            self_.guiTexture.texture = temp0;
+            this.guiTexture.texture = temp0;
             float textureAspect = (1f * temp0.width) / temp0.height;
             // The sign flips the comparison. The last image is scaled to cover the screen and may
             // be cropped. The others are scaled to fit inside it.
-            int factor = ((self_._currentTexture == self_._splashTextures.Length - 1) ? 1 : -1);
+            int factor = ((this._currentTexture == this._splashTextures.Length - 1) ? 1 : -1);
             float x = 0;
             float y = 0;
-            if (!(textureAspect * factor >= self_._aspect * factor)) {
+            if (!(textureAspect * factor >= this._aspect * factor)) {
                 x = UnityEngine.Screen.width;
                 y = (1f * UnityEngine.Screen.width) / temp0.width * temp0.height;
             } else {
@@ -175,57 +171,54 @@ public class AndroidLoader : UnityEngine.MonoBehaviour
                 x = (1f * UnityEngine.Screen.height) / temp0.height * temp0.width;
             }
             // The inset is centred on the GUITexture's position.
-            self_.guiTexture.pixelInset = new UnityEngine.Rect(-x * 0.5f, -y * 0.5f, x, y);
-            self_.guiTexture.color = new UnityEngine.Color(0.5f, 0.5f, 0.5f, 0);
+            this.guiTexture.pixelInset = new UnityEngine.Rect(-x * 0.5f, -y * 0.5f, x, y);
+            this.guiTexture.color = new UnityEngine.Color(0.5f, 0.5f, 0.5f, 0);
         }
-        self_._clickFlag = false;
+        this._clickFlag = false;
     }
     
     private System.Collections.IEnumerator LoadApplication()
     {
-        AndroidLoader self_ = this;
         // Texture references are released before the next scene loads on top of this one.
-        for (int i = 0; i < self_._splashTextures.Length; i++) {
-            self_._splashTextures[i] = null;
+        for (int i = 0; i < this._splashTextures.Length; i++) {
+            this._splashTextures[i] = null;
         }
-        self_._splashTextures = null;
-        yield return UnityEngine.Application.LoadLevelAdditiveAsync(self_.sceneName);
+        this._splashTextures = null;
+        yield return UnityEngine.Application.LoadLevelAdditiveAsync(this.sceneName);
         // Everything from the splash is destroyed only after the additive load completes.
-        UnityEngine.Object.Destroy(self_.gameObject);
-        UnityEngine.Object.Destroy(self_.dirt);
-        UnityEngine.Object.Destroy(self_.logo);
-        UnityEngine.Object.Destroy(self_.text);
+        UnityEngine.Object.Destroy(this.gameObject);
+        UnityEngine.Object.Destroy(this.dirt);
+        UnityEngine.Object.Destroy(this.logo);
+        UnityEngine.Object.Destroy(this.text);
     }
     
     private void Click()
     {
-        AndroidLoader self_ = this;
         // Taps in the first minFadeTime of a cycle are ignored. With the defaults that means while
         // _time > 3.5.
-        if (self_._time > self_.fadeTime * 2f + self_.displayTime - self_.minFadeTime) {
+        if (this._time > this.fadeTime * 2f + this.displayTime - this.minFadeTime) {
             return ;
         }
-        if (self_._time > self_.fadeTime + self_.displayTime) {
+        if (this._time > this.fadeTime + this.displayTime) {
             // During fade-in, time is mirrored into the matching fade-out point so alpha does not
             // jump. For example, 3.2 becomes 0.8, and both give alpha 0.4.
-            self_._time = self_.fadeTime * 2f + self_.displayTime - self_._time;
-            self_._clickFlag = false;
-        } else if (self_._time > self_.fadeTime) {
+            this._time = this.fadeTime * 2f + this.displayTime - this._time;
+            this._clickFlag = false;
+        } else if (this._time > this.fadeTime) {
             // During the hold, a tap jumps straight to the start of the fade-out.
-            self_._time = self_.fadeTime;
-            self_._clickFlag = false;
+            this._time = this.fadeTime;
+            this._clickFlag = false;
         }
     }
     
     private void InputUpdate(float deltaTime)
     {
-        AndroidLoader self_ = this;
         int temp0 = UnityEngine.Input.touchCount;
         for (int i = 0; i < temp0; i++) {
             if (UnityEngine.Input.GetTouch(i).phase == UnityEngine.TouchPhase.Began) {
                 // Only a new touch sets the flag. Update consumes it, and SetNextTexture clears
                 // it.
-                self_._clickFlag = true;
+                this._clickFlag = true;
             }
         }
     }
