@@ -57,26 +57,26 @@ public class AndroidLoader : UnityEngine.MonoBehaviour
         // Four slots: three loaded from StreamingAssets plus the saved texture. A slot whose load
         // fails stays null and is skipped later.
         this._splashTextures = new UnityEngine.Texture[4];
-        UnityEngine.WWW temp_www = new UnityEngine.WWW("file://" + UnityEngine.Application.dataPath + "/StreamingAssets/00.png");
-        yield return temp_www;
-        if (temp_www.error == null) {
-            this._splashTextures[0] = temp_www.texture;
+        UnityEngine.WWW www = new UnityEngine.WWW("file://" + UnityEngine.Application.dataPath + "/StreamingAssets/00.png");
+        yield return www;
+        if (www.error == null) {
+            this._splashTextures[0] = www.texture;
         } else {
-            UnityEngine.Debug.Log(temp_www.error);
+            UnityEngine.Debug.Log(www.error);
         }
-        temp_www = new UnityEngine.WWW("file://" + UnityEngine.Application.dataPath + "/StreamingAssets/01.png");
-        yield return temp_www;
-        if (temp_www.error == null) {
-            this._splashTextures[1] = temp_www.texture;
+        www = new UnityEngine.WWW("file://" + UnityEngine.Application.dataPath + "/StreamingAssets/01.png");
+        yield return www;
+        if (www.error == null) {
+            this._splashTextures[1] = www.texture;
         } else {
-            UnityEngine.Debug.Log(temp_www.error);
+            UnityEngine.Debug.Log(www.error);
         }
-        temp_www = new UnityEngine.WWW("file://" + UnityEngine.Application.dataPath + "/StreamingAssets/02.png");
-        yield return temp_www;
-        if (temp_www.error == null) {
-            this._splashTextures[2] = temp_www.texture;
+        www = new UnityEngine.WWW("file://" + UnityEngine.Application.dataPath + "/StreamingAssets/02.png");
+        yield return www;
+        if (www.error == null) {
+            this._splashTextures[2] = www.texture;
         } else {
-            UnityEngine.Debug.Log(temp_www.error);
+            UnityEngine.Debug.Log(www.error);
         }
         this._canShow = true;
         this._splashTextures[3] = backupTexture;
@@ -92,12 +92,12 @@ public class AndroidLoader : UnityEngine.MonoBehaviour
         float factor = (1f * UnityEngine.Screen.width) / 1024;
         float tempX = this.logo.guiTexture.pixelInset.width * factor;
         UnityEngine.Rect tempRect = this.logo.guiTexture.pixelInset;
-        float temp1 = tempRect.width = tempX;
-        UnityEngine.Rect temp = this.logo.guiTexture.pixelInset = tempRect;
+        tempRect.width = tempX;
+        this.logo.guiTexture.pixelInset = tempRect;
         float tempY = this.logo.guiTexture.pixelInset.height * factor;
         UnityEngine.Rect tempRect1 = this.logo.guiTexture.pixelInset;
-        float temp3 = tempRect1.height = tempY;
-        UnityEngine.Rect temp4 = this.logo.guiTexture.pixelInset = tempRect1;
+        tempRect1.height = tempY;
+        this.logo.guiTexture.pixelInset = tempRect1;
         // SetNextTexture increments before it reads, so the index starts one before the first image.
         this.SetNextTexture();
     }
@@ -120,11 +120,11 @@ public class AndroidLoader : UnityEngine.MonoBehaviour
         // With the defaults, _time between 3 and 4 is fade-in, between 1 and 3 is hold, and at or
         // below 1 is fade-out. Alpha goes between 0 and 0.5.
         if (this._time > this.fadeTime + this.displayTime) {
-            this.guiTexture.color = new UnityEngine.Color(0.5f, 0.5f, 0.5f, 0.5f * (this.fadeTime * 2f + this.displayTime - this._time) / (float)(this.fadeTime));
+            this.guiTexture.color = new UnityEngine.Color(0.5f, 0.5f, 0.5f, 0.5f * (this.fadeTime * 2f + this.displayTime - this._time) / this.fadeTime);
             if (this._currentTexture == this._splashTextures.Length - 1) {
                 this.logo.guiTexture.color = this.guiTexture.color;
                 // The caption fades on a 0 to 1 alpha scale, twice the rate of the image.
-                this.text.guiText.material.color = new UnityEngine.Color(1f, 0.9647059f, 0f, (this.fadeTime * 2f + this.displayTime - this._time) / (float)(this.fadeTime));
+                this.text.guiText.material.color = new UnityEngine.Color(1f, 0.9647059f, 0f, (this.fadeTime * 2f + this.displayTime - this._time) / this.fadeTime);
             }
         } else if (this._time > this.fadeTime) {
             if (this._currentTexture == this._splashTextures.Length - 1) {
@@ -135,7 +135,7 @@ public class AndroidLoader : UnityEngine.MonoBehaviour
             }
             this.guiTexture.color = new UnityEngine.Color(0.5f, 0.5f, 0.5f, 0.5f);
         } else {
-            this.guiTexture.color = new UnityEngine.Color(0.5f, 0.5f, 0.5f, 0.5f * this._time / (float)(this.fadeTime));
+            this.guiTexture.color = new UnityEngine.Color(0.5f, 0.5f, 0.5f, 0.5f * this._time / this.fadeTime);
         }
     }
     
@@ -149,15 +149,15 @@ public class AndroidLoader : UnityEngine.MonoBehaviour
         if (this._currentTexture >= this._splashTextures.Length) {
             this.StartCoroutine_Auto(this.LoadApplication());
         } else {
-            UnityEngine.Texture temp0 = this._splashTextures[this._currentTexture];
+            UnityEngine.Texture texture = this._splashTextures[this._currentTexture];
             // A null slot from a failed load is skipped by recursing. Past the end, the scene load
             // starts.
-            if (!((UnityEngine.Object)(temp0))) {
+            if (!texture) {
                 this.SetNextTexture();
                 return ;
             }
-            this.guiTexture.texture = temp0;
-            float textureAspect = (1f * temp0.width) / temp0.height;
+            this.guiTexture.texture = texture;
+            float textureAspect = (1f * texture.width) / texture.height;
             // The sign flips the comparison. The last image is scaled to cover the screen and may
             // be cropped. The others are scaled to fit inside it.
             int factor = ((this._currentTexture == this._splashTextures.Length - 1) ? 1 : -1);
@@ -165,10 +165,10 @@ public class AndroidLoader : UnityEngine.MonoBehaviour
             float y = 0;
             if (!(textureAspect * factor >= this._aspect * factor)) {
                 x = UnityEngine.Screen.width;
-                y = (1f * UnityEngine.Screen.width) / temp0.width * temp0.height;
+                y = (1f * UnityEngine.Screen.width) / texture.width * texture.height;
             } else {
                 y = UnityEngine.Screen.height;
-                x = (1f * UnityEngine.Screen.height) / temp0.height * temp0.width;
+                x = (1f * UnityEngine.Screen.height) / texture.height * texture.width;
             }
             // The inset is centred on the GUITexture's position.
             this.guiTexture.pixelInset = new UnityEngine.Rect(-x * 0.5f, -y * 0.5f, x, y);
@@ -213,8 +213,8 @@ public class AndroidLoader : UnityEngine.MonoBehaviour
     
     private void InputUpdate(float deltaTime)
     {
-        int temp0 = UnityEngine.Input.touchCount;
-        for (int i = 0; i < temp0; i++) {
+        int touchCount = UnityEngine.Input.touchCount;
+        for (int i = 0; i < touchCount; i++) {
             if (UnityEngine.Input.GetTouch(i).phase == UnityEngine.TouchPhase.Began) {
                 // Only a new touch sets the flag. Update consumes it, and SetNextTexture clears
                 // it.
