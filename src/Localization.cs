@@ -33,11 +33,11 @@ public class Localization : MonoBehaviour
         DontDestroyOnLoad(gameObject);
 
         current = LOCALIZATION.ENGLISH;
-        string aa = SocialIntegrationBinding.GetDeviceLanguage();
+        string language = SocialIntegrationBinding.GetDeviceLanguage();
         // Russian, Ukrainian and Belarusian device codes all select Russian.
-        if (aa == "ru") current = LOCALIZATION.RUSSIAN;
-        else if (aa == "uk") current = LOCALIZATION.RUSSIAN;
-        else if (aa == "be") current = LOCALIZATION.RUSSIAN;
+        if (language == "ru") current = LOCALIZATION.RUSSIAN;
+        else if (language == "uk") current = LOCALIZATION.RUSSIAN;
+        else if (language == "be") current = LOCALIZATION.RUSSIAN;
         // Every listed material gets the texture for the chosen language, so both textures must be
         // assigned.
         foreach (MaterialToLocalizate _mtl in materials)
