@@ -8,7 +8,7 @@ public class StuffPivotClass : MonoBehaviour {
 	private bool _was = true;
 	private Array _shaderStack;  
 	private bool _new;
-	private int i;
+	private int _shaderIndex;
 
 	virtual public void Awake () {
 		if (renderer) {
@@ -27,7 +27,7 @@ public class StuffPivotClass : MonoBehaviour {
 	}
 
 	virtual public void Start () {
-		i = 0;
+		_shaderIndex = 0;
 		// _new is only true during this first pass. While it is set, every material's original
 		// shader is pushed, in traversal order, so it can be restored later.
 		_new = true;
@@ -45,7 +45,7 @@ public class StuffPivotClass : MonoBehaviour {
 		var camDir = Camera.main.transform.forward;
 		// The shader index restarts at 0 so each pass walks materials in the same order the stack
 		// was filled.
-		i = 0;
+		_shaderIndex = 0;
 		SetTransparent(transform, Vector3.Dot(_pos, camDir) > 0.9f);
 	}
 
@@ -74,19 +74,19 @@ public class StuffPivotClass : MonoBehaviour {
 					col.a = val;
 					m.color = col;
 				} else {
-					m.shader = (Shader )_shaderStack[i];
+					m.shader = (Shader )_shaderStack[_shaderIndex];
 					var val = 1f;
 					var col = m.color;
 					col.a = val;
 					m.color = col;
 				}
-				i++;
+				_shaderIndex++;
 			}
 			t.renderer.materials = mats;
 		}
 
-		foreach (Transform  tt in t) {
-			SetTransparent(tt, value, true);
+		foreach (Transform  child in t) {
+			SetTransparent(child, value, true);
 		}
 	}
 }
