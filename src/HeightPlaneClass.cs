@@ -95,10 +95,8 @@ public class HeightPlaneClass : MonoBehaviour {
 		if (LevelGame.IsDestruction() && !LevelGame.IsAeroBomb()) {
 			// During destruction (unless aero bomb), SetHeightPosition has already run, so this
 			// moves the plane down to y = -1 every frame.
-			var ih = -1;
-
 			var pos = transform.position;
-			pos.y = ih;
+			pos.y = -1;
 			transform.position = pos; 
 		} else { 
 			// The complete height is tested first, so index is 0 below the bonus height, 1 from
