@@ -48,7 +48,7 @@ public class Blob {
 		string[] res = new string[length];
 		
 		int i;
-		for (i = 0; i < Extensions.get_length ((Array)values); i++)
+		for (i = 0; i < Extensions.get_length (values); i++)
 		{
 			res [i] = GetForOFKey (i);
 		}
@@ -59,7 +59,7 @@ public class Blob {
 	public virtual void Reset() {
 		values = new string[length];
 		
-		for ( int i = 0; i < Extensions.get_length ((Array)values); i++)
+		for ( int i = 0; i < Extensions.get_length (values); i++)
 		{
 				values [i] = string.Empty;		
 		}
@@ -67,7 +67,7 @@ public class Blob {
 
 	public virtual void Load() {
 		int i;
-		for (i = 0; i < Extensions.get_length ((Array)values); i++) {
+		for (i = 0; i < Extensions.get_length (values); i++) {
 			// Stored value and in-memory default are merged, then written back so every slot key
 			// exists after loading.
 			values[i] = SelectMax(PlayerPrefs.GetString(GetKey(i), values[i]), values[i]);
@@ -77,7 +77,7 @@ public class Blob {
 
 	public virtual void Save() {
 		int i;
-		for (i = 0; i < Extensions.get_length ((Array)values); i++)
+		for (i = 0; i < Extensions.get_length (values); i++)
 			Save (i);
 	}
 
@@ -87,14 +87,14 @@ public class Blob {
 	
 	public virtual void SaveForOF () {
 		int i;
-		for (i=0;i<Extensions.get_length ((Array)values);i++) {
+		for (i=0;i<Extensions.get_length (values);i++) {
 			PlayerPrefs.SetString (GetForOFKey (i), values [i]);
 		}
 	}
 
 	public virtual void LoadFromOF () {
 		int i;
-		for (i=0;i<Extensions.get_length ((Array)values);i++) {
+		for (i=0;i<Extensions.get_length (values);i++) {
 			// Folds mirrored values into the current ones and persists the result.
 			values [i] = SelectMax (PlayerPrefs.GetString (GetForOFKey (i), values [i]), values [i]);
 		}

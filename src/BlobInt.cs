@@ -17,7 +17,7 @@ public class BlobInt : Blob {
 		// Slots start as "0" rather than empty so parseInt on a fresh slot yields 0.
 		values = new string[length];
 		
-		for ( int i = 0; i < Extensions.get_length ((Array)values); i++)
+		for ( int i = 0; i < Extensions.get_length (values); i++)
 		{
 				values [i] = "0";		
 		}

@@ -36,10 +36,10 @@ public class PlayerProgress : MonoBehaviour {
 		if (!_this) {
 			_this = this;
 		} else if (checkForInstance) {
-			Object.Destroy(((Component)this).gameObject);
+			Object.Destroy(gameObject);
 			return;
 		}
-		Object.DontDestroyOnLoad(((Component)this).gameObject);
+		Object.DontDestroyOnLoad(gameObject);
 		Init();
 	}
 
@@ -63,15 +63,15 @@ public class PlayerProgress : MonoBehaviour {
 	
 	private static void Load() {
 		int i;
-		for (i = 0; i < Extensions.get_length ((Array)_achievements); i++) {
+		for (i = 0; i < Extensions.get_length (_achievements); i++) {
 			_achievements[i].Load();
 		}
 		int j;
-		for (j = 0; j < Extensions.get_length ((Array)_leaderboards); j++) {
+		for (j = 0; j < Extensions.get_length (_leaderboards); j++) {
 			_leaderboards[j].Load();
 		}
 		int k;
-		for (k = 0; k < Extensions.get_length ((Array)_blobs); k++) {
+		for (k = 0; k < Extensions.get_length (_blobs); k++) {
 			_blobs[k].Load();
 		}
 	}
@@ -93,7 +93,7 @@ public class PlayerProgress : MonoBehaviour {
 	public static int GetTotalScore() {
 		int res = 0;
 		int i;
-		for (i = 0; i < Extensions.get_length ((Array)_leaderboards); i++) {
+		for (i = 0; i < Extensions.get_length (_leaderboards); i++) {
 			res += GetScore(i);
 		}
 		return res;
@@ -115,15 +115,15 @@ public class PlayerProgress : MonoBehaviour {
 	
 	public static bool IsUnlockAchievement(int achievement) {
 		// Only the upper bound is checked; a negative index still throws.
-		return ((achievement <= Extensions.get_length ((Array)_achievements) - 1) ? _achievements[achievement].isUnlock : false);
+		return ((achievement <= Extensions.get_length (_achievements) - 1) ? _achievements[achievement].isUnlock : false);
 	}
 	
 	public static string GetAchievementTitle(int achievement) {
-		return ((achievement <= Extensions.get_length ((Array)_achievements) - 1) ? _achievements[achievement].title : string.Empty);
+		return ((achievement <= Extensions.get_length (_achievements) - 1) ? _achievements[achievement].title : string.Empty);
 	}
 	
 	public static string GetAchievementDescription(int achievement) {
-		return ((achievement <= Extensions.get_length ((Array)_achievements) - 1) ? _achievements[achievement].description : string.Empty);
+		return ((achievement <= Extensions.get_length (_achievements) - 1) ? _achievements[achievement].description : string.Empty);
 	}
 
 	/// <summary>
