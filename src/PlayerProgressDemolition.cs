@@ -305,12 +305,12 @@ public partial class PlayerProgressDemolition : PlayerProgress {
 		string s = string.Empty;
 		// Builds a 110-char string of spaces with the star count at slot l, so the character merge
 		// only raises that level's stars.
-		for (int k1 = 0; k1 < (LOCATION_COUNT - 1) * 20 + 10; k1++) {
-			s += (k1 != l ? " " : starCount.ToString ("0"));
+		for (int i = 0; i < (LOCATION_COUNT - 1) * 20 + 10; i++) {
+			s += (i != l ? " " : starCount.ToString ("0"));
 		}
 		PlayerProgress.SetBlobValue (1, 0, s);
 		// Score and submission use the raw level number, not l.
-		PlayerProgressDemolition.NewHighScore(number, (long) points);
+		PlayerProgressDemolition.NewHighScore(number, points);
 		openFeint.SubmitScore(PlayerProgress._leaderboards[number].ofID.ToString(), points);
 		UnlockAllAchievementFromProgress();
 	}
