@@ -194,9 +194,9 @@ public class ZoneClass : MonoBehaviour {
 					for(int j=0; j<materials.Length; j++)
 					{
 						materials[j].shader=Shader.Find("Transparent/Diffuse");
-						var n = materials[j].color;
-						n.a = _fadeOutTime;
-						materials[j].color = n;
+						var color = materials[j].color;
+						color.a = _fadeOutTime;
+						materials[j].color = color;
 					}
 					obj.renderer.materials = materials;
 				}
