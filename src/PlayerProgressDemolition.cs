@@ -322,19 +322,19 @@ public partial class PlayerProgressDemolition : PlayerProgress {
 	}
 	
 	public static void TwitterAchievement() {
-		PlayerProgressDemolition.UnlockAchievement(32);
+		PlayerProgressDemolition.UnlockAchievement((int)ACHIEVEMENT.TWITTER);
 	}
 
 	public static void FacebookAchievement() {
-		PlayerProgressDemolition.UnlockAchievement(33);
+		PlayerProgressDemolition.UnlockAchievement((int)ACHIEVEMENT.FACEBOOK);
 	}
 	
 	public static void OneBombPass() {
-		UnlockAchievement(26);
+		UnlockAchievement((int)ACHIEVEMENT.THRIFTY);
 	}
 	
 	public static void EightBombsPass() {
-		UnlockAchievement(27);
+		UnlockAchievement((int)ACHIEVEMENT.WASTEFUL);
 	}
 	
 	public static void OneTry() {
@@ -343,16 +343,16 @@ public partial class PlayerProgressDemolition : PlayerProgress {
 		int passCount = PlayerProgress.GetBlobValueInt(0, 1);
 		passCount++;
 		if (passCount >= 1) {
-			UnlockAchievement(28);
+			UnlockAchievement((int)ACHIEVEMENT.LUCKY);
 		}
 		if (passCount >= 3) {
-			UnlockAchievement(29);
+			UnlockAchievement((int)ACHIEVEMENT.SHARPSHOOTER);
 		}
 		if (passCount >= 5) {
-			UnlockAchievement(30);
+			UnlockAchievement((int)ACHIEVEMENT.PROF);
 		}
 		if (passCount >= 10) {
-			UnlockAchievement(31);
+			UnlockAchievement((int)ACHIEVEMENT.DADDY);
 		}
 		PlayerProgress.SetBlobValueInt(0, 1, passCount);
 	}
@@ -511,7 +511,7 @@ public partial class PlayerProgressDemolition {
 		for (int i = 0; i < allStarsNeeded.Length; i++) {
 			if (allStars >= allStarsNeeded[i]) UnlockAchievement(i);
 		}
-		if (allPassed) UnlockAchievement(19);
+		if (allPassed) UnlockAchievement((int)ACHIEVEMENT.ALL_PASS);
 		for (int i = 0; i < passNeeded.Length; i++) {
 			if (passed >= passNeeded[i]) UnlockAchievement(20 + i);
 		}
