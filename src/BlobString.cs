@@ -24,8 +24,8 @@ public class BlobString : Blob {
 		int i;
 		for (i = 0; i < maxLength; i++)
 		{
-			char l = (i >= Extensions.get_length (value1) ? " "[0] : value1 [i]);
-			char r = (i >= Extensions.get_length (value2) ? " "[0] : value2 [i]);
+			char l = (i >= Extensions.get_length (value1) ? ' ' : value1 [i]);
+			char r = (i >= Extensions.get_length (value2) ? ' ' : value2 [i]);
 			res += (l > r) ? l : r;
 		}
 
