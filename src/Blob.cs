@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using Object = UnityEngine.Object;
 using UnityScript.Lang;
-using Array = System.Array;
 using Boo.Lang.Runtime;
 using Boo.Lang;
 
