@@ -72,7 +72,7 @@ public class MainMenu : Base3dMenu
   ruleAnim = rule.animation;
 
   // Layer 8 is the main view; clicks are raycast only against this layer.
-  _layer = 8;
+  _layer = (int)BUTTON_LAYER.VIEW;
 
   SoundMusic.PlayMenuMusic ();
   SetMusic (SoundMusic.IsOnMusic ());
@@ -269,7 +269,7 @@ public class MainMenu : Base3dMenu
     _keyboard = null;
    }
   }
-  else if (Input.GetKeyDown (KeyCode.Escape) && _layer == 8)
+  else if (Input.GetKeyDown (KeyCode.Escape) && _layer == (int)BUTTON_LAYER.VIEW)
   {
    StartCoroutine (PreExit ());
   }
@@ -301,7 +301,7 @@ public class MainMenu : Base3dMenu
   // offset 0.
   exitMat.mainTextureOffset = c = new Vector2 (c.x, c.y = 0.5f);
   // Layer 10 serves both the exit prompt and the return from the laptop.
-  _layer = 10;
+  _layer = (int)BUTTON_LAYER.LAPTOP;
   _waiting = false;
  }
 
@@ -320,19 +320,19 @@ public class MainMenu : Base3dMenu
   // only answers clicks on its own props.
   switch (_layer)
   {
-  case 8:
+  case (int)BUTTON_LAYER.VIEW:
    switch (name)
    {
    case "CUPS":
     HelpAnim.SetCanShow (false);
     yield return new WaitForSeconds (CrossFadeAnim (camAnim, "camera_to_cup"));
-    _layer = 9;
+    _layer = (int)BUTTON_LAYER.CUPS;
     break;
 
    case "LAPTOP":
     HelpAnim.SetCanShow (false);
     yield return new WaitForSeconds (CrossFadeAnim (camAnim, "camera_to_computer"));
-    _layer = 10;
+    _layer = (int)BUTTON_LAYER.LAPTOP;
     OpenLocationSelect ();
     break;
 
@@ -416,12 +416,12 @@ public class MainMenu : Base3dMenu
    case "ABOUT":
     HelpAnim.SetCanShow (false);
     yield return new WaitForSeconds (CrossFadeAnim (camAnim, "camera_to_info"));
-    _layer = 11;
+    _layer = (int)BUTTON_LAYER.ABOUT;
     break;
    }         
    break;
 
-  case 10:
+  case (int)BUTTON_LAYER.LAPTOP:
    switch (name)
    {
    case "":
@@ -429,7 +429,7 @@ public class MainMenu : Base3dMenu
     var c = exitMat.mainTextureOffset;
     exitMat.mainTextureOffset = c = new Vector2 (c.x, c.y = 0.0f);
     yield return new WaitForSeconds (CrossFadeAnim (camAnim, "camera_to_exit", -1));
-    _layer = 8;
+    _layer = (int)BUTTON_LAYER.VIEW;
     PlayAnim (camAnim, "camera_idle");
     break;
 
@@ -439,7 +439,7 @@ public class MainMenu : Base3dMenu
    }
    break;
 
-  case 9:
+  case (int)BUTTON_LAYER.CUPS:
    switch (name)
    {
    case "":
@@ -453,19 +453,19 @@ public class MainMenu : Base3dMenu
     }
     else
      yield return new WaitForSeconds (PlayAnim (camAnim, "camera_to_cup", -1));
-    _layer = 8;
+    _layer = (int)BUTTON_LAYER.VIEW;
     PlayAnim (camAnim, "camera_idle");
     break;
    }
    break;
 
-  case 11:
+  case (int)BUTTON_LAYER.ABOUT:
    switch (name)
    {
    case "":
     HelpAnim.SetCanShow (true);
     yield return new WaitForSeconds (PlayAnim (camAnim, "camera_to_info", -1));
-    _layer = 8;
+    _layer = (int)BUTTON_LAYER.VIEW;
     PlayAnim (camAnim, "camera_idle");
     HelpAnim.SetCanShow (true);
     break;
@@ -516,7 +516,7 @@ public class MainMenu : Base3dMenu
  {
   _waiting = true;
   yield return new WaitForSeconds(CrossFadeAnim(camAnim, "camera_to_congratulations"));
-  _layer = 9;
+  _layer = (int)BUTTON_LAYER.CUPS;
   _waiting = false;
  }
 
@@ -525,7 +525,7 @@ public class MainMenu : Base3dMenu
   _waiting = true;
   yield return new WaitForSeconds(CrossFadeAnim(camAnim, "camera_to_cup"));
   // The cup effect starts only after the camera arrives, and the sound follows a second later.
-  _layer =  9;
+  _layer = (int)BUTTON_LAYER.CUPS;
   cupFX.SetActiveRecursively(true);
   yield return new WaitForSeconds(1.0f);
   SoundMusic.PlaySound(2);
@@ -542,7 +542,7 @@ public class MainMenu : Base3dMenu
   _waiting = true;
   HelpAnim.SetCanShow (true);
   yield return new WaitForSeconds (PlayAnim (camAnim, "camera_to_computer", -1));
-  _layer = 8;
+  _layer = (int)BUTTON_LAYER.VIEW;
   PlayAnim (camAnim, "camera_idle");
   _waiting = false;
  }
@@ -552,7 +552,7 @@ public class MainMenu : Base3dMenu
   _waiting = true;
   HelpAnim.SetCanShow (true);
   yield return new WaitForSeconds (PlayAnim (camAnim, "camera_to_name", -1));
-  _layer = 8;
+  _layer = (int)BUTTON_LAYER.VIEW;
   PlayAnim (camAnim, "camera_idle");
   _waiting = false;
  }
