@@ -296,10 +296,10 @@ public class MainMenu : Base3dMenu
   _waiting = true;
   HelpAnim.SetCanShow (false);
   yield return new WaitForSeconds (CrossFadeAnim (camAnim, "camera_to_exit"));
-  var c = exitMat.mainTextureOffset;
+  var offset = exitMat.mainTextureOffset;
   // Shifts the exit texture to its lower half while the exit prompt is shown; going back restores
   // offset 0.
-  exitMat.mainTextureOffset = c = new Vector2 (c.x, c.y = 0.5f);
+  exitMat.mainTextureOffset = new Vector2 (offset.x, 0.5f);
   // Layer 10 serves both the exit prompt and the return from the laptop.
   _layer = (int)BUTTON_LAYER.LAPTOP;
   _waiting = false;
@@ -369,9 +369,9 @@ public class MainMenu : Base3dMenu
      var k = Mathf.Min (1, ts >= PlayerProgressDemolition.HALF_MAX_SCORE ? 0.5f + 0.5f * (ts - PlayerProgressDemolition.HALF_MAX_SCORE) / (PlayerProgressDemolition.MAX_SCORE - PlayerProgressDemolition.HALF_MAX_SCORE) : 0.5f * ts / PlayerProgressDemolition.HALF_MAX_SCORE);
      Debug.Log ("k=" + k);
 
-     var c = scoreLabel.transform.localPosition;
+     var position = scoreLabel.transform.localPosition;
      // Label height maps k linearly: k = 0 puts it at -24, k = 0.5 at -11.5, k = 1 at 1.
-     scoreLabel.transform.localPosition = c = new Vector3 (c.x, c.y = 25.0f * k - 24.0f, c.z);
+     scoreLabel.transform.localPosition = new Vector3 (position.x, 25.0f * k - 24.0f, position.z);
      score.gameObject.SetActiveRecursively (true);
     }
     break;
@@ -426,8 +426,8 @@ public class MainMenu : Base3dMenu
    {
    case "":
     HelpAnim.SetCanShow (true);
-    var c = exitMat.mainTextureOffset;
-    exitMat.mainTextureOffset = c = new Vector2 (c.x, c.y = 0.0f);
+    var offset = exitMat.mainTextureOffset;
+    exitMat.mainTextureOffset = new Vector2 (offset.x, 0.0f);
     yield return new WaitForSeconds (CrossFadeAnim (camAnim, "camera_to_exit", -1));
     _layer = (int)BUTTON_LAYER.VIEW;
     PlayAnim (camAnim, "camera_idle");
