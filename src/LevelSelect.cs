@@ -74,7 +74,7 @@ public partial class LevelSelect : MonoBehaviour
         foreach (Transform loc in locations.transform)
         {
             // Child names follow "LOCATION_<index>"; locations above _maxLoc are destroyed.
-            string[] names = loc.name.Split("_"[0]);
+            string[] names = loc.name.Split('_');
             if (names[0] == "LOCATION")
                 if (UnityBuiltins.parseInt(names[1]) > _maxLoc)
                     _toDel.Add(loc);
@@ -161,7 +161,7 @@ public partial class LevelSelect : MonoBehaviour
         }
         foreach (Transform tr in _this.locations.transform)
         {
-            string[] names = tr.name.Split("_"[0]);
+            string[] names = tr.name.Split('_');
             if (names[0] == "LOCATION")
             {
                 int _curlocation = UnityBuiltins.parseInt(names[1]);
@@ -269,7 +269,7 @@ public partial class LevelSelect : MonoBehaviour
             _parsedName = hit.transform.name;
 
         // With no hit the name is empty, so no case matches and the tap does nothing.
-        string[] names = _parsedName.Split("_"[0]);
+        string[] names = _parsedName.Split('_');
         string _name = names[0];
         switch (_name)
         {
@@ -449,7 +449,7 @@ public partial class LevelSelect
             obj.SetActiveRecursively(!isBonus);
         foreach (Transform tr in _this.levels.transform)
         {
-            string[] names = tr.name.Split("_"[0]);
+            string[] names = tr.name.Split('_');
             if (names[0] != "LEVEL")
                 continue;
             // The same level number that Click computes for this button.
