@@ -165,19 +165,19 @@ public partial class LevelSelect : MonoBehaviour
             if (names[0] == "LOCATION")
             {
                 int _curlocation = UnityBuiltins.parseInt(names[1]);
-                foreach (Transform tr1 in tr)
+                foreach (Transform child in tr)
                 {
                     TextMesh tm = null;
-                    string _name = tr1.name;
+                    string _name = child.name;
                     switch (_name)
                     {
                         case "levels":
-                            tm = (TextMesh)tr1.GetComponent(typeof(TextMesh));
+                            tm = (TextMesh)child.GetComponent(typeof(TextMesh));
                             // Counts are zero-padded to two digits, e.g. 7 shows as "07".
                             tm.text = PlayerProgressDemolition.GetPassCount(_curlocation).ToString("00");
                             break;
                         case "stars":
-                            tm = (TextMesh)tr1.GetComponent(typeof(TextMesh));
+                            tm = (TextMesh)child.GetComponent(typeof(TextMesh));
                             tm.text = PlayerProgressDemolition.GetLocationStarCount(_curlocation).ToString("00");
                             break;
                     }
