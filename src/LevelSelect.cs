@@ -228,7 +228,7 @@ public partial class LevelSelect : MonoBehaviour
             _newtime = Mathf.Clamp(Mathf.Ceil(locAnim["select_location"].time), 0, _maxLoc);
         else
             _newtime = Mathf.Clamp(Mathf.Round(locAnim["select_location"].time), 0, _maxLoc);
-        return Sliding(((int)_newtime));
+        return Sliding((int)_newtime);
     }
 
     public IEnumerator Sliding(int newTime)
